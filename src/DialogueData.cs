@@ -1,0 +1,8 @@
+[System.Serializable]
+public class DialogueData
+{
+    public string name;
+    public string message;
+    public int avatarId;
+    public AvatarPosition avatarPosition;
+}

@@ -1,0 +1,32 @@
+using System;
+using UnityEngine;
+
+public class DialogueTrigger : MonoBehaviour
+{
+    public Sprite[] icons;
+    public TextAsset textFile;
+    public System.Action OnEndDialogue;
+    public float delayShowMessage = 0.1f;
+
+    private void OnTriggerEnter(Collider other)
+    {
+        // Only a collider tagged TopBound starts the dialogue, and each entry subscribes to the
+        // end event again.
+        if (!other.CompareTag("TopBound")) return;
+        DialogueSystem.Instance.Icons = this.icons;
+        DialogueSystem.Instance.DelayShowMessage = this.delayShowMessage;
+
+        DialogueSystem.Instance.StartDialogue(textFile);
+
+        DialogueSystem.Instance.Event_EndDialogue += On_EndDialogue;
+    }
+
+    private void On_EndDialogue()
+    {
+        DialogueSystem.Instance.Event_EndDialogue -= On_EndDialogue;
+
+        if (OnEndDialogue != null)
+            OnEndDialogue.Invoke();
+    }
+
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// The ammo boost percent is never copied into the info, so the info field stays 0.
+/// </summary>
+public class ItemDrop01Upgrader : BaseItemUpgrader<ItemDrop01Infor> {
+	public float baseAmmoIncreasingPercent = 0.5f;
+
+	public override ItemDrop01Infor GetCurrentInfor () {
+		return GetInfor (currentLevel);
+	}
+
+	public override ItemDrop01Infor GetInfor (int level) {
+		ItemDrop01Infor t = new ItemDrop01Infor ();
+		t = GetUpgradeInfor (t, level);
+		return t;
+	}
+
+	protected override void InitKeys () {
+		levelKey = "ITEM01_LEVEL";
+		unlocKey = "ITEM01_UNLOCK";
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No extra fields; the type sets which info class is created.
+/// </summary>
+public class M4A1Infor : BaseWeaponInfor {
+
+}

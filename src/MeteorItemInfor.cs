@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No extra fields beyond the shared item stats.
+/// </summary>
+public class MeteorItemInfor : BaseItemInfor {
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using System;
+public class TimeUtilities
+{
+    /// <summary>
+    /// Whole seconds since local midnight on 1 Sep 2017, with the fraction truncated. The value
+    /// follows the device clock.
+    /// </summary>
+    public static float GetTotalSeconds2017()
+    {
+        int _time = (int)DateTime.Now.Subtract(new DateTime(2017, 9, 1)).TotalSeconds;
+        return _time;
+    }
+}
