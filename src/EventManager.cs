@@ -58,3 +58,95 @@ public class OnBossHealthChange : IEventParameterBase
 
     }
 }
+
+/// <summary>
+/// Synchronous event bus: listeners subscribe by payload type, and TriggerEvent calls the
+/// listeners of the payload's runtime type at once. A handler is registered at most once.
+/// </summary>
+public class EventManager
+{
+    private static EventManager instance;
+
+    public static EventManager Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new EventManager();
+            }
+            return instance;
+        }
+    }
+
+    /// <summary>
+    /// A registered handler: the delegate as given (compared on remove) and a typed call of it.
+    /// </summary>
+    private class Listener
+    {
+        public System.Delegate handler;
+        public System.Action<IEventParameterBase> invoke;
+    }
+
+    private readonly System.Collections.Generic.Dictionary<System.Type, System.Collections.Generic.List<Listener>> listeners =
+        new System.Collections.Generic.Dictionary<System.Type, System.Collections.Generic.List<Listener>>();
+
+    public void AddListener<T>(System.Action<T> listener) where T : IEventParameterBase
+    {
+        if (listener == null)
+            return;
+
+        System.Collections.Generic.List<Listener> list;
+        if (!listeners.TryGetValue(typeof(T), out list))
+        {
+            list = new System.Collections.Generic.List<Listener>();
+            listeners.Add(typeof(T), list);
+        }
+
+        // Delegates of the same method on the same target are equal, so a second add is ignored.
+        if (list.Exists(l => l.handler.Equals(listener)))
+            return;
+
+        list.Add(new Listener { handler = listener, invoke = e => listener((T)e) });
+    }
+
+    public void RemoveListener<T>(System.Action<T> listener) where T : IEventParameterBase
+    {
+        System.Collections.Generic.List<Listener> list;
+        if (listener != null && listeners.TryGetValue(typeof(T), out list))
+        {
+            list.RemoveAll(l => l.handler.Equals(listener));
+        }
+    }
+
+    public void TriggerEvent(IEventParameterBase e)
+    {
+        if (e == null)
+            return;
+
+        System.Collections.Generic.List<Listener> list;
+        if (!listeners.TryGetValue(e.GetType(), out list) || list.Count == 0)
+            return;
+
+        // Handlers may add or remove listeners while this runs: walk a copy, and skip a handler
+        // that an earlier one removed.
+        Listener[] snapshot = list.ToArray();
+        for (int i = 0; i < snapshot.Length; i++)
+        {
+            if (list.Contains(snapshot[i]))
+            {
+                snapshot[i].invoke(e);
+            }
+        }
+    }
+
+    public void RemoveAll()
+    {
+        // Emptying each list also stops a dispatch that is running now.
+        foreach (var list in listeners.Values)
+        {
+            list.Clear();
+        }
+        listeners.Clear();
+    }
+}

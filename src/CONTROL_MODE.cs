@@ -1,0 +1,5 @@
+public enum CONTROL_MODE
+{
+    MODE1,
+    MODE2
+}

@@ -1,0 +1,5 @@
+public enum DamagedByType
+{
+    Bullet,
+    Flame
+}

@@ -1,0 +1,6 @@
+public enum FACE_DIRECTION
+{
+    MIDDLE,
+    LEFT,
+    RIGHT
+}

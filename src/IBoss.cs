@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks an enemy as a boss.
+/// </summary>
+public interface IBoss
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker of every event payload dispatched through EventManager.
+/// </summary>
+public interface IEventParameterBase
+{
+}

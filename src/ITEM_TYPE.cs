@@ -1,0 +1,6 @@
+public enum ITEM_TYPE
+{
+    NORMAL_GRENADE,
+    FIRE_GRENADE,
+    ICE_GRENADE
+}

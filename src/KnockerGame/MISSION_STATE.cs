@@ -1,0 +1,9 @@
+namespace KnockerGame
+{
+    public enum MISSION_STATE
+    {
+        FAILED,
+        SUCCESS,
+        TRYING
+    }
+}
