@@ -20,9 +20,6 @@ public class AdsController : MonoBehaviour {
 
     private readonly LinkedList<AdsNetwork> priorityAdsNetworks = new LinkedList<AdsNetwork>();
 
-    /// <summary>
-    /// Unity Ads is only queried here, not loaded. The IsAdsLoaded result is discarded.
-    /// </summary>
     public void Load(AdPlacement adPlacement, AdNetwork adNetwork = AdNetwork.UnityAds) {
         if (adNetwork == AdNetwork.Vungle) {
             vungleAds.Load(adPlacement);
@@ -33,7 +30,7 @@ public class AdsController : MonoBehaviour {
         }
 
         if (adNetwork == AdNetwork.UnityAds) {
-            unityAds.IsAdsLoaded(adPlacement);
+            unityAds.Load(adPlacement);
         }
     }
 
@@ -128,9 +125,9 @@ public class AdsController : MonoBehaviour {
         priorityAdsNetworks.AddLast(admobAds);
 
         unityAds.onInitializeEvent = UnityOnInitializeEvent;
-        // UnityAds gets no onAdStarted or onAdLoaded wiring, so UnityOnAdStarted and
-        // UnityOnAdLoaded are never reached from here.
         unityAds.onAdFinished = UnityOnAdFinished;
+        unityAds.onAdStarted = UnityOnAdStarted;
+        unityAds.onAdLoaded = UnityOnAdLoaded;
         unityAds.onAdFailedToLoad = UnityOnAdFailedToLoad;
 
         vungleAds.onInitializeEvent = VungleOnInitializeEvent;

@@ -36,6 +36,7 @@ public class Cinema
         // Assigning these handlers replaces any earlier ones on the shared ad controller.
         Finder.Instance.adsController.OnAdCompleted = HandleOnMovieFinished;
         Finder.Instance.adsController.OnAdStarted = HandleOnMovieStarted;
+        Finder.Instance.adsController.OnAdFailedToLoad = HandleOnMovieFailedToLoad;
         Finder.Instance.adsController.ShowAd(AdPlacement.Cinema);
         this.parameters.Add(new Parameter("current_golds", (long) MoneySystem.Instance.GetCurrentGolds()));
         this.parameters.Add(new Parameter("current_ruby", (long) MoneySystem.Instance.GetCurrentRubys()));

@@ -62,8 +62,7 @@ public class GameLevelController : MonoBehaviour {
         if (stage < 1 || level < 1)
         {
             stage = PlayerPrefsManager.GetSelectedStage();
-            // Loads the completed-level number rather than a selected level.
-            level = PlayerPrefsManager.GetCompletedLevel();
+            level = PlayerPrefsManager.GetSelectedLevel();
         }
         LoadLevelMap(stage, level);
     }

@@ -119,7 +119,7 @@ public class GamePlayManager : AbstractFSMBehaviour
         gameOverState.OnEnterState = HandleOnEnterGameOverState;
 
         pausingState.OnEnterState = HandleOnEnterPausingState;
-        pausingState.OnEnterState = HandleOnExitPausingState;
+        pausingState.OnExitState = HandleOnExitPausingState;
 
         onRevivingState.OnEnterState = HandleOnEnterRevivingState;
 

@@ -70,8 +70,15 @@ public class OneTracker : MonoBehaviour
     {
         // The second argument is the screen class name passed to Firebase alongside the screen
         // name.
-        FirebaseAnalytics.SetCurrentScreen(name, "com.unity3d.player.UnityPlayer");
-        Debug.Log("TrackingSceen " + name);
+        try
+        {
+            FirebaseAnalytics.SetCurrentScreen(name, "com.unity3d.player.UnityPlayer");
+            Debug.Log("TrackingSceen " + name);
+        }
+        catch (System.Exception ex)
+        {
+            Debug.Log("Firebase error: " + ex.Message);
+        }
     }
 
     public void SetUserProperty(string name, string property)

@@ -51,7 +51,7 @@ public partial class QuestMenu : Menu<QuestMenu>
     {
         Vector3 spawnTextPosition = new Vector3(Screen.width / 2, Screen.height / 2, 10f);
         SpawnScoreRewardText(spawnTextPosition, "+" + questList[item.Index % (questList.Count)].gold + " gold");
-        questList.RemoveAt(item.Index);
+        questList.RemoveAt(item.Index % (questList.Count));
         ShowList();
     }
 

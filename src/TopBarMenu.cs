@@ -106,13 +106,13 @@ public class TopBarMenu : MonoBehaviour {
 
 	void OnGoldChange(OnGoldChange parameters) {
 		if (buttonGold != null) {
-			buttonGold.GetComponentInChildren<TextMeshProUGUI>().text = MoneySystem.Instance.GetCurrentGolds().ToString("N0");
+			buttonGold.GetComponentInChildren<TextMeshProUGUI>(true).text = MoneySystem.Instance.GetCurrentGolds().ToString("N0");
 		}
 	}
 
 	void OnRubyChange(OnRubyChange parameters) {
 		if (buttonRuby != null) {
-			buttonRuby.GetComponentInChildren<TextMeshProUGUI>().text = MoneySystem.Instance.GetCurrentRubys().ToString("N0");
+			buttonRuby.GetComponentInChildren<TextMeshProUGUI>(true).text = MoneySystem.Instance.GetCurrentRubys().ToString("N0");
 		}
 	}
 }

@@ -37,6 +37,8 @@ namespace KnockerGame
 
         private bool isEnabled = true;
 
+        private Coroutine executeCoroutine;
+
         private void Start()
         {
             // Orders come from HoleManager's Awake, which runs before this Start.
@@ -99,12 +101,13 @@ namespace KnockerGame
 
         private void OnGameReady()
         {
-            StartCoroutine(Execute());
+            executeCoroutine = StartCoroutine(Execute());
         }
 
         private void OnDisable()
         {
-            StopCoroutine(Execute());
+            if (executeCoroutine != null)
+                StopCoroutine(executeCoroutine);
         }
 
         private void DelayShowEnemyRandomly()
