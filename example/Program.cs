@@ -15,6 +15,7 @@ public static class Program
         Engine.Reset("Splash");
         if (Array.IndexOf(args, "--completed") >= 0)
         {
+            PlayerPrefsManager.SetCompletedStage(1);
             PlayerPrefsManager.SetCompletedLevel(1);
         }
 

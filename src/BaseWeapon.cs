@@ -70,6 +70,8 @@ public class BaseWeapon : AbstractFSMBehaviour
 
     protected float fireRateTimer;
 
+    private Coroutine reloading;
+
     protected Animator animator;
 
     public virtual void Awake()
@@ -141,13 +143,10 @@ public class BaseWeapon : AbstractFSMBehaviour
 
     private void OnExitReloading()
     {
-        // A fresh iterator is passed, not the running one, so this stops nothing; the reload ends
-        // when the coroutine finishes or on StopAllCoroutines.
-        StopCoroutine(Reload());
-
         // An interrupted reload leaves the clip empty, so the bar is reset to zero progress.
         if (currentAmmoInClip == 0)
         {
+            StopCoroutine(reloading);
             //Update ammo = 0
             AmmunitionBeltBar ammonBar = FindObjectOfType<AmmunitionBeltBar>();
 
@@ -160,7 +159,7 @@ public class BaseWeapon : AbstractFSMBehaviour
 
     private void OnEnterReloading()
     {
-        StartCoroutine(Reload());
+        reloading = StartCoroutine(Reload());
     }
 
     protected virtual IEnumerator Reload()

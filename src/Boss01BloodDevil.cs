@@ -381,7 +381,6 @@ public class Boss01BloodDevil : AbstractBoss
     protected override void OnEnterDeathState()
     {
         base.OnEnterDeathState();
-        GlobalEventsTrigger.OnZombieDeadTrigger(this);
         Menu<GamePlayMenu>.Instance.SetActiveBossHealthBar(false);
     }
 

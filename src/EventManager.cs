@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -84,22 +86,22 @@ public class EventManager
     /// </summary>
     private class Listener
     {
-        public System.Delegate handler;
-        public System.Action<IEventParameterBase> invoke;
+        public Delegate handler;
+        public Action<IEventParameterBase> invoke;
     }
 
-    private readonly System.Collections.Generic.Dictionary<System.Type, System.Collections.Generic.List<Listener>> listeners =
-        new System.Collections.Generic.Dictionary<System.Type, System.Collections.Generic.List<Listener>>();
+    private readonly Dictionary<Type, List<Listener>> listeners =
+        new Dictionary<Type, List<Listener>>();
 
-    public void AddListener<T>(System.Action<T> listener) where T : IEventParameterBase
+    public void AddListener<T>(Action<T> listener) where T : IEventParameterBase
     {
         if (listener == null)
             return;
 
-        System.Collections.Generic.List<Listener> list;
+        List<Listener> list;
         if (!listeners.TryGetValue(typeof(T), out list))
         {
-            list = new System.Collections.Generic.List<Listener>();
+            list = new List<Listener>();
             listeners.Add(typeof(T), list);
         }
 
@@ -110,9 +112,9 @@ public class EventManager
         list.Add(new Listener { handler = listener, invoke = e => listener((T)e) });
     }
 
-    public void RemoveListener<T>(System.Action<T> listener) where T : IEventParameterBase
+    public void RemoveListener<T>(Action<T> listener) where T : IEventParameterBase
     {
-        System.Collections.Generic.List<Listener> list;
+        List<Listener> list;
         if (listener != null && listeners.TryGetValue(typeof(T), out list))
         {
             list.RemoveAll(l => l.handler.Equals(listener));
@@ -124,7 +126,7 @@ public class EventManager
         if (e == null)
             return;
 
-        System.Collections.Generic.List<Listener> list;
+        List<Listener> list;
         if (!listeners.TryGetValue(e.GetType(), out list) || list.Count == 0)
             return;
 

@@ -171,7 +171,6 @@ public class GamePlayMenu : SimpleMenu<GamePlayMenu>
             .SetTitle(titleAskForUseMissileSupport)
             .SetMessage(message)
             .SetOnPositiveButtonClick(OnAcceptDiaglogAskUseMissleSupport)
-            .SetOnNegativeButtonClick(OnAcceptDiaglogAskUseMissleSupport)
             .Show();
     }
 

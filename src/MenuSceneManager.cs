@@ -19,6 +19,7 @@ public class MenuSceneManager : MonoBehaviour
 
     private IEnumerator Start()
     {
+        EventManager.Instance.AddListener<Event_MenuOpened>(OnMenuOpened);
         // The protect screen stays on from the start until the 2-second wait below has passed.
         if (!protectScreen.activeSelf)
         {
@@ -200,6 +201,7 @@ public class MenuSceneManager : MonoBehaviour
 
     private void OnDailyBonusDone(EventDailyBonusDone eventparam)
     {
+        TutStageButton();
     }
 
     private void OnClickedPopupClose()

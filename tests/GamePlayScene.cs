@@ -7,6 +7,7 @@ using DG.Tweening;
 using Kino;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -17,17 +18,23 @@ public static class GamePlayScene
     /// <summary>The zombie prefab of every wave: 100 health, walks its path down to the player and hits it for 60.</summary>
     public static ZombieNormal Zombie;
 
+    /// <summary>The boss prefab of a boss level, else null.</summary>
+    public static Boss01BloodDevil Boss;
+
     /// <summary>Builds the persistent managers and the gun, loads the GamePlay scene for the stage and level as
-    /// EquipMenu does, and runs its first frame (Start). setUp runs once the scene is built, before any Start.</summary>
-    public static void Open(int stage = 1, int level = 1, int zombies = 2, bool boss = false, Action setUp = null)
+    /// EquipMenu does, and runs its first frame (Start). setUp runs once the scene is built, before any Start.
+    /// guns and grenades are the equipped ones (the M4A1 and none by default). waves, when given, builds the wave
+    /// root of every level instead of the default one.</summary>
+    public static void Open(int stage = 1, int level = 1, int zombies = 2, bool boss = false, Action setUp = null,
+        WEAPON_TYPE[] guns = null, ITEM_TYPE[] grenades = null, Func<GameObject> waves = null)
     {
         Managers();
-        Guns();
+        Guns(guns, grenades);
         SceneManager.sceneLoaded += (scene, mode) =>
         {
             if (scene.name == "Loading") SplashScene.BuildLoadingController();
             if (scene.name != Name) return;
-            Build(zombies, boss);
+            Build(zombies, boss, waves);
             if (setUp != null) setUp();
         };
         PlayerPrefsManager.SetSelectedStage(stage);
@@ -41,16 +48,19 @@ public static class GamePlayScene
     }
 
     /// <summary>Everything the GamePlay scene holds.</summary>
-    public static void Build(int zombies = 2, bool boss = false)
+    public static void Build(int zombies = 2, bool boss = false, Func<GameObject> waves = null)
     {
         MainCamera();
         SplashScene.BuildLoadingController();
-        Level(zombies, boss);
+        Level(zombies, boss, waves);
         Player();
         GamePlay();
         Hud();
         Ads();
         ScreenTouch();
+        OutlineWalls();
+        Indicator();
+        MissileSupport();
         EnemyIntro();
         Menus();
         new GameObject("Finder").AddComponent<Finder>();
@@ -68,12 +78,13 @@ public static class GamePlayScene
         sound.soundGameOver = Clip("game_over");
         sound.soundVictory = Clip("victory");
         sound.soundStarEffect = Clip("star");
+        sound.soundMissileSupportStart = Clip("missile_start");
         return sound;
     }
 
-    /// <summary>An M4A1 built by PlayerEquipmentsManager into the persistent PlayerEquipmentContainer, as
-    /// EquipMenu.OnStartGame does before the level loads.</summary>
-    public static GameObject[] Guns()
+    /// <summary>The equipped guns (an M4A1 by default) and grenades built by PlayerEquipmentsManager into the
+    /// persistent PlayerEquipmentContainer, as EquipMenu.OnStartGame does before the level loads.</summary>
+    public static GameObject[] Guns(WEAPON_TYPE[] types = null, ITEM_TYPE[] grenades = null)
     {
         new GameObject("PlayerEquipmentContainer").AddComponent<PlayerEquipmentContainer>();
         M4A1Upgrader upgrader = new GameObject("M4A1Upgrader").AddComponent<M4A1Upgrader>();
@@ -88,19 +99,120 @@ public static class GamePlayScene
             weapon.bulletPrefab = new GameObject("Bullet", typeof(BoxCollider2D), typeof(StraightBullet));
             weapon.bulletPrefab.layer = LayerMask.NameToLayer("Ignore Raycast");
             weapon.speedBullet = 20;
-            weapon.layerMaskCollider = LayerMask.GetMask("Zombie");
+            weapon.layerMaskCollider = LayerMask.GetMask("Zombie", "OutlineWall");
+            weapon.bulletPrefab.GetComponent<StraightBullet>().outLineWallLayer = LayerMask.NameToLayer("OutlineWall");
             weapon.soundShoot = Clip("shoot").clip;
             weapon.firePositions = new[] { Add<Transform>(gun, "FirePosition") };
         }
         PlayerEquipmentsManager manager = new GameObject("PlayerEquipmentsManager").AddComponent<PlayerEquipmentsManager>();
         manager.m4a1Prefab = gun;
+        Arsenal(manager);
         Engine.Step();
 
-        GameObject[] guns = manager.BuildWeapons(new List<WEAPON_TYPE> { WEAPON_TYPE.M4A1 });
+        GameObject[] guns = manager.BuildWeapons(new List<WEAPON_TYPE>(types ?? new[] { WEAPON_TYPE.M4A1 }));
         foreach (GameObject g in guns) g.SetActive(false);
         PlayerEquipmentContainer.Instance.activeGuns = guns;
-        PlayerEquipmentContainer.Instance.activeItems = manager.BuildItems(new List<ITEM_TYPE>());
+        PlayerEquipmentContainer.Instance.activeItems = manager.BuildItems(new List<ITEM_TYPE>(grenades ?? new ITEM_TYPE[0]));
         return guns;
+    }
+
+    /// <summary>The other guns and the grenades, each with its upgrader (guns: 10 damage, 0.1 s, 5 rounds a clip,
+    /// 2 clips; grenades: 50 damage, radius 1.5, 2 s effects, 1 s recharge). The AK47 always hits critically (x3),
+    /// the Minigun's bullets go through 2 zombies, the Shotgun reaches 3 units, the SawBlade splits in 3, the
+    /// Rocket blasts a radius of 3.</summary>
+    static void Arsenal(PlayerEquipmentsManager manager)
+    {
+        Weapon_AK47 ak47 = Gun<Weapon_AK47, AK47Upgrader>(WEAPON_TYPE.AK47, Bullet<BulletCritical>());
+        ak47.criticalMulti = 3;
+        UnityEngine.Object.FindObjectOfType<AK47Upgrader>().baseCritChance = 100;
+        ak47.bulletPrefab.GetComponent<BulletCritical>().criticalEffectPrefab = Engine.Prefab("Critical");
+        manager.ak47Prefab = ak47.gameObject;
+        manager.miniGunPrefab = Gun<Weapon_Minigun, MiniGunUpgrader>(WEAPON_TYPE.MINIGUN, Bullet<StraightBullet>(), 3).gameObject;
+        manager.miniGunPrefab.GetComponent<BaseWeapon>().shootThroughMax = 2;
+        Weapon_ShootGun shotgun = Gun<Weapon_ShootGun, ShotGunUpgrader>(WEAPON_TYPE.SHOTGUN, Bullet<BulletShootGun>());
+        shotgun.tranformForCalculate = Add<Transform>(shotgun, "Calculate");
+        shotgun.boundRangeCollider = Add<BoxCollider2D>(shotgun, "Range").transform;
+        shotgun.boundRangeCollider.GetComponent<BoxCollider2D>().size = new Vector2(6, 0.2f);
+        shotgun.boundRangeCollider.gameObject.layer = LayerMask.NameToLayer("OutlineWall");
+        shotgun.limitRange = 3;
+        manager.shotGunPrefab = shotgun.gameObject;
+        Weapon_SawBlade saw = Gun<Weapon_SawBlade, BladeGunUpgrader>(WEAPON_TYPE.BLADE, Bullet<BulletSawBlade>());
+        saw.bulletPrefab.GetComponent<BulletSawBlade>().childBladePrefab = Bullet<BulletSawBlade>();
+        UnityEngine.Object.FindObjectOfType<BladeGunUpgrader>().baseChildBladeCreated = 3;
+        manager.bladePrefab = saw.gameObject;
+        BulletBazooka rocket = Bullet<BulletBazooka>().GetComponent<BulletBazooka>();
+        rocket.colliderExp = rocket.gameObject.AddComponent<CircleCollider2D>();
+        rocket.colliderExp.radius = 3;
+        rocket.layerExplosionCheck = LayerMask.GetMask("Zombie");
+        rocket.expPrefab = Engine.Prefab("Explosion");
+        rocket.particleSmokeTrail = Engine.Prefab("SmokeTrail", typeof(ParticleSystem));
+        rocket.soundEplosion = Clip("explosion");
+        manager.rocketLaucherPrefab = Gun<Weapon_Rocket, RocketLaucherUpgrader>(WEAPON_TYPE.ROCKET, rocket.gameObject).gameObject;
+        manager.chainSawPrefab = Gun<Weapon_ChainSaw, ChainsawUpgrader>(WEAPON_TYPE.CHAINSAW, Bullet<BulletChainSaw>(true)).gameObject;
+        GameObject flame = Bullet<BulletFlameThrower>(true, typeof(ParticleSystem));
+        flame.GetComponent<BulletFlameThrower>().flameParticle = flame.GetComponent<ParticleSystem>();
+        manager.flameGunPrefab = Gun<Weapon_FlameThrower, FlameGunUpgrader>(WEAPON_TYPE.FLAME, flame).gameObject;
+
+        manager.normalGrenadePrefab = Grenade<GrenadeNormal, NormalGrenadeUpgrader>(ITEM_TYPE.NORMAL_GRENADE);
+        manager.iceGrenadePrefab = Grenade<GrenadeFreeze, IceGrenadeUpgrader>(ITEM_TYPE.ICE_GRENADE);
+        manager.fireGrenadePrefab = Grenade<GrenadeMolotov, FireGrenadeUpgrader>(ITEM_TYPE.FIRE_GRENADE);
+        UnityEngine.Object.FindObjectOfType<FireGrenadeUpgrader>().baseFireRate = 0.5f;
+        manager.fireGrenadePrefab.GetComponent<GrenadeMolotov>().rangeAffectPrefab = Engine.Prefab("Fire", typeof(RangeAffectMolotov));
+    }
+
+    /// <summary>A gun prefab firing the bullet prefab from its fire positions, and the upgrader of its type.</summary>
+    static TWeapon Gun<TWeapon, TUpgrader>(WEAPON_TYPE type, GameObject bullet, int firePositions = 1)
+        where TWeapon : BaseWeapon where TUpgrader : BaseWeaponUpgrader<BaseWeaponInfor>
+    {
+        TUpgrader upgrader = new GameObject(type + "Upgrader").AddComponent<TUpgrader>();
+        upgrader.title = type.ToString();
+        upgrader.type = type;
+        upgrader.baseDamage = 10;
+        upgrader.baseFirerate = 0.1f;
+        upgrader.baseAmmoInClip = 5;
+        upgrader.baseMaxClip = 2;
+        upgrader.displaySpritesList = new[] { new DisplaySprites { equipSprite = new Sprite() } };
+        TWeapon weapon = Engine.Prefab(type.ToString(), typeof(Animator)).AddComponent<TWeapon>();
+        weapon.bulletPrefab = bullet;
+        weapon.speedBullet = 20;
+        weapon.layerMaskCollider = LayerMask.GetMask("Zombie", "OutlineWall");
+        weapon.soundShoot = Clip("shoot " + type).clip;
+        weapon.firePositions = new Transform[firePositions];
+        for (int i = 0; i < firePositions; i++) weapon.firePositions[i] = Add<Transform>(weapon, "FirePosition " + i);
+        return weapon;
+    }
+
+    /// <summary>A bullet prefab that touches ignore; a hit box (chainsaw, flame) reaches 3 units ahead of its gun.</summary>
+    static GameObject Bullet<T>(bool hitBox = false, params Type[] components) where T : BaseBullet
+    {
+        GameObject bullet = Engine.Prefab(typeof(T).Name, components);
+        bullet.layer = LayerMask.NameToLayer("Ignore Raycast");
+        BoxCollider2D box = bullet.AddComponent<BoxCollider2D>();
+        bullet.AddComponent<T>().outLineWallLayer = LayerMask.NameToLayer("OutlineWall");
+        if (hitBox)
+        {
+            box.size = new Vector2(1.5f, 3);
+            box.offset = new Vector2(0, 1.5f);
+        }
+        return bullet;
+    }
+
+    /// <summary>A grenade prefab thrown along a curve, and the upgrader of its type.</summary>
+    static GameObject Grenade<TGrenade, TUpgrader>(ITEM_TYPE type) where TGrenade : BaseGrenade where TUpgrader : BaseItemUpgrader<BaseItemInfor>
+    {
+        TUpgrader upgrader = new GameObject(type + "Upgrader").AddComponent<TUpgrader>();
+        upgrader.title = type.ToString();
+        upgrader.type = type;
+        upgrader.baseDamage = 50;
+        upgrader.baseRadius = 1.5f;
+        upgrader.baseDelay = 1;
+        upgrader.displaySpritesList = new[] { new DisplaySprites { inGameSprite = new Sprite() } };
+        TGrenade grenade = Engine.Prefab(type.ToString(), typeof(Animator), typeof(NormalGrenadeMover)).AddComponent<TGrenade>();
+        grenade.speed = 20;
+        grenade.expPrefab = Engine.Prefab("Explosion");
+        grenade.layerMaskCollider = LayerMask.GetMask("Zombie");
+        grenade.soundEplosion = Clip("explosion");
+        return grenade.gameObject;
     }
 
     public static Camera MainCamera()
@@ -113,14 +225,16 @@ public static class GamePlayScene
 
     /// <summary>GameLevelController with stage 1's design: levels 1 to 3, each a background and a wave root named
     /// "Level N" with one wave of zombies on one path from the top down to the player (levels 2 and 3 use the
-    /// stage's background). With boss, the wave root also holds a boss spawner that waits.</summary>
-    public static GameLevelController Level(int zombies = 2, bool boss = false)
+    /// stage's background). With boss, the wave root also holds a boss spawner that waits (1000 s unless a test
+    /// sets its delay) to bring the Boss in from the top, with its start, attack spot and idle path to the right.</summary>
+    public static GameLevelController Level(int zombies = 2, bool boss = false, Func<GameObject> waves = null)
     {
         Zombie = ZombiePrefab();
+        Boss = boss ? BossPrefab() : null;
         LevelDesign[] levels = new LevelDesign[3];
         for (int i = 0; i < levels.Length; i++)
         {
-            levels[i] = new LevelDesign { index = i + 1, enemyWave = Waves("Level " + (i + 1), zombies, boss) };
+            levels[i] = new LevelDesign { index = i + 1, enemyWave = waves != null ? waves() : Waves("Level " + (i + 1), zombies, boss) };
         }
         levels[0].background = Engine.Prefab("Background 1", typeof(SpriteRenderer));
         GameObject go = new GameObject("GameLevelController");
@@ -151,7 +265,16 @@ public static class GamePlayScene
             {
                 Boss01BloodDevilSpawner spawner = Add<Boss01BloodDevilSpawner>(root, "Boss");
                 spawner.delaySpawning = 1000;
-                spawner.freeMovePaths = new DOTweenPath[0];
+                spawner.bossPrefab = Boss.gameObject;
+                spawner.spawnPosition = Add<Transform>(spawner, "Spawn");
+                spawner.spawnPosition.position = new Vector3(3, 7);
+                spawner.startPosition = Add<Transform>(spawner, "Start");
+                spawner.startPosition.position = new Vector3(3, 3);
+                spawner.normalAttackDestination = Add<Transform>(spawner, "Attack");
+                spawner.normalAttackDestination.position = new Vector3(3, -2);
+                DOTweenPath idle = Add<DOTweenPath>(spawner, "Idle");
+                idle.wps = new List<Vector3> { new Vector3(4, 3), new Vector3(2, 3) };
+                spawner.freeMovePaths = new[] { idle };
             }
             return root.gameObject;
         }
@@ -172,7 +295,28 @@ public static class GamePlayScene
             zombie.ruby = 1;
             zombie.spriteHealthBar = Add<SpriteHealthBar>(zombie, "HealthBar");
             zombie.spriteHealthBar.spriteProgress = Add<SpriteRenderer>(zombie.spriteHealthBar, "Progress");
+            zombie.freezeIcePrefabs = new[] { new GameObject("Ice", typeof(SpriteRenderer), typeof(FreezeIce)) };
             return zombie;
+        }
+    }
+
+    /// <summary>The boss: 1000 health; it comes down to its start, wanders, then hits the player for 5 three times
+    /// or burns it with a laser for 10 in all.</summary>
+    static Boss01BloodDevil BossPrefab()
+    {
+        using (Engine.PrefabScope())
+        {
+            GameObject go = new GameObject("BloodDevil", typeof(SpriteRenderer), typeof(Animator), typeof(BoxCollider2D), typeof(WaypointsEnemyMover));
+            go.layer = LayerMask.NameToLayer("Zombie");
+            go.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
+            Boss01BloodDevil boss = go.AddComponent<Boss01BloodDevil>();
+            boss.maxHealth = 1000;
+            boss.speed = 4;
+            boss.attackRate = 1;
+            boss.score = 1000;
+            boss.gold = 50;
+            boss.spriteHealthBar = Add<SpriteHealthBar>(boss, "HealthBar");
+            return boss;
         }
     }
 
@@ -181,6 +325,7 @@ public static class GamePlayScene
     {
         PlayerController player = new GameObject("Player", typeof(Animator)).AddComponent<PlayerController>();
         player.transform.position = new Vector3(0, -4);
+        player.tag = "Player";
         Add<Transform>(Add<Transform>(player, "Pivot"), "GunPosition");
         player.playerBaries = new GameObject[3];
         for (int i = 0; i < 3; i++)
@@ -233,6 +378,19 @@ public static class GamePlayScene
             slot.lightSprite = Add<Transform>(slot, "Light").gameObject;
             slot.weaponIcon = Img(slot, "Icon");
         }
+
+        InGameItemList grenades = Add<InGameItemList>(hud, "Grenades");
+        grenades.itemSlots = new InGameItemSlot[3];
+        for (int i = 0; i < 3; i++)
+        {
+            InGameItemSlot slot = grenades.itemSlots[i] = Add<InGameItemSlot>(grenades, "Grenade " + i, typeof(Image), typeof(Button));
+            slot.transform.position = new Vector3(1200, 100 + 120 * i);
+            slot.GetComponent<Button>().onClick.AddListener(slot.OnItemSlotClick);
+            slot.lightSprite = Img(slot, "Light");
+            slot.itemIcon = Img(slot, "Icon");
+            slot.activeIndicator = Add<Transform>(slot, "Active").gameObject;
+        }
+        new GameObject("EventSystem").AddComponent<EventSystem>();
     }
 
     /// <summary>AdsController over the three ad networks; its test network is switched off.</summary>
@@ -252,6 +410,55 @@ public static class GamePlayScene
     public static void ScreenTouch()
     {
         new GameObject("ScreenTouch", typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().size = new Vector2(18, 10);
+    }
+
+    /// <summary>The walls just outside the screen (left, top, right) where bullets that miss are recycled.</summary>
+    public static void OutlineWalls()
+    {
+        Vector2[] centres = { new Vector2(-10, 0), new Vector2(0, 6), new Vector2(10, 0) };
+        foreach (Vector2 centre in centres)
+        {
+            BoxCollider2D wall = new GameObject("OutlineWall", typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
+            wall.gameObject.layer = LayerMask.NameToLayer("OutlineWall");
+            wall.transform.position = centre;
+            wall.size = centre.x == 0 ? new Vector2(22, 2) : new Vector2(2, 14);
+        }
+    }
+
+    /// <summary>The circle where a dragged grenade would land, one child a grenade type.</summary>
+    public static GrenadeIndicator Indicator()
+    {
+        GameObject go = new GameObject("GrenadeIndicator");
+        go.SetActive(false);
+        GrenadeIndicator indicator = go.AddComponent<GrenadeIndicator>();
+        indicator.indicators = new GameObject[3];
+        for (int i = 0; i < 3; i++) indicator.indicators[i] = Add<SpriteRenderer>(go, "Indicator " + i).gameObject;
+        go.SetActive(true);
+        return indicator;
+    }
+
+    /// <summary>MissileSupportController: three rounds of missiles (50 damage, radius 1.5) from above the screen
+    /// onto two targets on the zombies' lane, at (0, 3) and (0, 1).</summary>
+    public static MissileSupportController MissileSupport()
+    {
+        MissileSupportController controller = new GameObject("MissileSupport").AddComponent<MissileSupportController>();
+        controller.spawnPosition = new[] { Add<Transform>(controller, "Spawn") };
+        controller.spawnPosition[0].position = new Vector3(0, 8);
+        controller.toPositions = new List<Transform> { Add<Transform>(controller, "Target 1"), Add<Transform>(controller, "Target 2") };
+        controller.toPositions[0].position = new Vector3(0, 3);
+        controller.toPositions[1].position = new Vector3(0, 1);
+        using (Engine.PrefabScope())
+        {
+            GrenadeMissileSupport missile = new GameObject("Missile", typeof(MissileSupportMover)).AddComponent<GrenadeMissileSupport>();
+            missile.speed = 1000;
+            missile.damage = 50;
+            missile.radius = 1.5f;
+            missile.layerMaskCollider = LayerMask.GetMask("Zombie");
+            missile.expPrefab = new GameObject("Explosion");
+            missile.soundExplosion = Clip("missile_explosion");
+            controller.missilePrefab = missile.gameObject;
+        }
+        return controller;
     }
 
     /// <summary>The enemy intro panel (hidden), with an intro of the zombie for level 3 of stage 1.</summary>
@@ -296,6 +503,10 @@ public static class GamePlayScene
             play.uiBossHealthbar.healthBarImage = Img(play.uiBossHealthbar, "Fill");
             play.buttonUseMissile = Btn(play, "Missile");
             play.imageIconButtonUseMissile = Img(play.buttonUseMissile, "Icon");
+            play.notificationPaymentRubyMissileSupport = Add<NotificationPaymentAutoHide>(play, "Payment");
+            play.notificationPaymentRubyMissileSupport.paymentText = Txt(play.notificationPaymentRubyMissileSupport, "Text");
+            play.notificationPaymentRubyMissileSupport.gameObject.SetActive(false);
+            play.ammunitionBeltBar = Belt(play);
 
             ReviveMenu revive = Prefab<ReviveMenu>();
             revive.btnDiamond = Btn(revive, "Diamond");
@@ -347,20 +558,55 @@ public static class GamePlayScene
             warning.txtMessageDangerous = Txt(warning, "Dangerous");
             warning.imageLine = Img(warning, "Line");
             warning.imageArrow = new[] { Img(warning, "Arrow") };
+            warning.lineGreen = new Sprite();
+            warning.arrowGreen = new Sprite();
+            warning.lineRed = new Sprite();
+            warning.arrowRed = new Sprite();
 
             NotificationReadyGame ready = Prefab<NotificationReadyGame>(typeof(CanvasGroup), typeof(Animator));
             ready.imageTextNotification = Img(ready, "Number");
             ready.imageTextNumbers = new[] { new Sprite(), new Sprite(), new Sprite() };
             ready.readySounds = new[] { Clip("1"), Clip("2"), Clip("3"), Clip("go") };
 
+            NotificationCallBackupMenu callBackup = Prefab<NotificationCallBackupMenu>();
+
             NotificationVictory banner = Prefab<NotificationVictory>(typeof(CanvasGroup), typeof(Animator));
             Add<ParticleSystem>(banner, "Stars", typeof(Renderer));
 
             menus.startMenu = play;
             menus.menuPrefabs = new Menu[] { play, revive, gameOver, victory };
-            menus.dialogPrefabs = new Dialog[] { pause, dialog, notification, warning, ready, banner };
+            menus.dialogPrefabs = new Dialog[] { pause, dialog, notification, warning, ready, banner, callBackup };
         }
         return menus;
+    }
+
+    /// <summary>The ammo gauges, hidden until their gun is chosen: a fill with the clips left, a count for the
+    /// rocket and the saw blade.</summary>
+    static AmmunitionBeltBar Belt(Component parent)
+    {
+        AmmunitionBeltBar belt = Add<AmmunitionBeltBar>(parent, "AmmoBelt");
+        belt.m4A1AmmoClipBar = Gauge(belt, "M4A1");
+        belt.ak47AmmoClipBar = Gauge(belt, "AK47");
+        belt.miniGunClipBar = Gauge(belt, "Minigun");
+        belt.shotgunClipBar = Gauge(belt, "Shotgun");
+        belt.chainSawClipBar = Gauge(belt, "ChainSaw");
+        belt.flameGunClipBar = Gauge(belt, "Flame");
+        AmmoTextProgress rocket = Add<AmmoTextProgress>(belt, "Rocket");
+        rocket.ammoText = Txt(rocket, "Count");
+        belt.rocketClipBar = rocket;
+        AmmoTextProgress saw = Add<AmmoTextProgress>(belt, "SawBlade");
+        saw.ammoText = Txt(saw, "Count");
+        belt.bladeGunClipBar = saw;
+        foreach (AmmoUIProgress gauge in belt.GetComponentsInChildren<AmmoUIProgress>(true)) gauge.gameObject.SetActive(false);
+        return belt;
+    }
+
+    static AmmoPercentProgress Gauge(Component belt, string name)
+    {
+        AmmoPercentProgress gauge = Add<AmmoPercentProgress>(belt, name);
+        gauge.ammoClipImage = Img(gauge, "Fill");
+        gauge.txtAmmo = Txt(gauge, "Clips");
+        return gauge;
     }
 
     static T Prefab<T>(params Type[] components) where T : Component

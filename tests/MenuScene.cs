@@ -242,6 +242,43 @@ public static class MenuScene
         }
     }
 
+    /// <summary>EquipMenu with its shop parts as well: the weapon and item lists with their detail panels and the slot picker.</summary>
+    public static EquipMenu ShopEquipMenuPrefab()
+    {
+        EquipMenu menu = EquipMenuPrefab();
+        using (Engine.PrefabScope())
+        {
+            menu.bottomBarMenu = Ui<Image>(menu, "BottomBar").gameObject;
+            menu.weaponListPanel = WeaponList(menu);
+            menu.weaponDetailPanel = WeaponDetail(menu);
+            menu.itemListPanel = ItemList(menu);
+            menu.itemDetailPanel = ItemDetail(menu);
+            menu.floatingEquipPanel = Ui<FloatingEquipPanel>(menu, "FloatingEquipPanel");
+            menu.floatingEquipPanel.indicator = Ui<Image>(menu.floatingEquipPanel, "Indicator");
+            ListEquipWeaponController picker = Ui<ListEquipWeaponController>(menu.floatingEquipPanel, "Picker");
+            Set(picker, "_list", Ui<List>(picker, "List"));
+            Set(picker, "_listItem", Row("PickerRow"));
+            menu.floatingEquipPanel.listEquipWeaponController = picker;
+            menu.floatingEquipPanel.gameObject.SetActive(false);
+            return menu;
+        }
+    }
+
+    /// <summary>The other shop screen: the same lists and detail panels under a top bar.</summary>
+    public static ShopMenu ShopMenuPrefab()
+    {
+        using (Engine.PrefabScope())
+        {
+            ShopMenu menu = Ui<ShopMenu>(null, "ShopMenu");
+            menu.topBarMenu = TopBar(menu);
+            menu.weaponListPanel = WeaponList(menu);
+            menu.weaponDetailPanel = WeaponDetail(menu);
+            menu.itemListPanel = ItemList(menu);
+            menu.itemDetailPanel = ItemDetail(menu);
+            return menu;
+        }
+    }
+
     // ---- dialog prefabs ----
 
     public static SettingMenu SettingMenuPrefab()
@@ -336,6 +373,37 @@ public static class MenuScene
         }
     }
 
+    public static UpgradeDialog UpgradeDialogPrefab()
+    {
+        using (Engine.PrefabScope())
+        {
+            UpgradeDialog dialog = Ui<UpgradeDialog>(null, "UpgradeDialog");
+            dialog.dialogTitle = Ui<TextMeshProUGUI>(dialog, "Title");
+            dialog.weaponTitle = Ui<TextMeshProUGUI>(dialog, "WeaponTitle");
+            dialog.weaponIcon = Ui<Image>(dialog, "WeaponIcon");
+            dialog.weaponLevel = Ui<Image>(dialog, "WeaponLevel");
+            dialog.PowerTitle1 = Ui<TextMeshProUGUI>(dialog, "PowerTitle1");
+            dialog.PowerTitle2 = Ui<TextMeshProUGUI>(dialog, "PowerTitle2");
+            dialog.PowerTitle3 = Ui<TextMeshProUGUI>(dialog, "PowerTitle3");
+            dialog.OldPowerLevel1 = Ui<Image>(dialog, "OldPowerLevel1");
+            dialog.NewPowerLevel1 = Ui<Image>(dialog, "NewPowerLevel1");
+            dialog.DeltaPowerLevel1 = Ui<TextMeshProUGUI>(dialog, "DeltaPowerLevel1");
+            dialog.OldPowerLevel2 = Ui<Image>(dialog, "OldPowerLevel2");
+            dialog.NewPowerLevel2 = Ui<Image>(dialog, "NewPowerLevel2");
+            dialog.DeltaPowerLevel2 = Ui<TextMeshProUGUI>(dialog, "DeltaPowerLevel2");
+            dialog.OldPowerLevel3 = Ui<Image>(dialog, "OldPowerLevel3");
+            dialog.NewPowerLevel3 = Ui<Image>(dialog, "NewPowerLevel3");
+            dialog.DeltaPowerLevel3 = Ui<TextMeshProUGUI>(dialog, "DeltaPowerLevel3");
+            dialog.Gold = Ui<Image>(dialog, "Gold");
+            Ui<TextMeshProUGUI>(dialog.Gold, "Text");
+            dialog.Ruby = Ui<Image>(dialog, "Ruby");
+            Ui<TextMeshProUGUI>(dialog.Ruby, "Text");
+            dialog.btnOK = Label(Btn(dialog, "ButtonOK"));
+            dialog.btnClose = Btn(dialog, "ButtonClose");
+            return dialog;
+        }
+    }
+
     // ---- small screens that no scene of src holds ----
 
 
@@ -362,6 +430,62 @@ public static class MenuScene
     }
 
     // ---- parts ----
+
+    static ListShopWeaponController WeaponList(Component menu)
+    {
+        ListShopWeaponController panel = Ui<ListShopWeaponController>(menu, "WeaponList");
+        Set(panel, "_list", Ui<List>(panel, "List"));
+        Set(panel, "_listItem", Row("WeaponRow"));
+        return panel;
+    }
+
+    static ListShopItemController ItemList(Component menu)
+    {
+        ListShopItemController panel = Ui<ListShopItemController>(menu, "ItemList");
+        Set(panel, "_list", Ui<List>(panel, "List"));
+        Set(panel, "_listItem", Row("ItemRow"));
+        return panel;
+    }
+
+    /// <summary>A list row (its own prefab): image, background and star bar.</summary>
+    static ListWeaponItem Row(string name)
+    {
+        ListWeaponItem row = Ui<ListWeaponItem>(null, name);
+        Set(row, "_image", Ui<Image>(row, "Image"));
+        Set(row, "_background", Ui<Image>(row, "Background"));
+        Set(row, "_weaponLevel", Ui<Image>(row, "Stars"));
+        Set(row, "normalBackground", Sprite("row_normal"));
+        Set(row, "selectedBackground", Sprite("row_selected"));
+        return row;
+    }
+
+    static WeaponShopDetail WeaponDetail(Component menu)
+    {
+        WeaponShopDetail detail = Ui<WeaponShopDetail>(menu, "WeaponDetail");
+        Set(detail, "btnEquip", Btn(detail, "ButtonEquip"));
+        Detail(detail, "weaponDetailAnimator");
+        return detail;
+    }
+
+    static ItemShopDetail ItemDetail(Component menu)
+    {
+        ItemShopDetail detail = Ui<ItemShopDetail>(menu, "ItemDetail");
+        Detail(detail, "itemDetailAnimator");
+        return detail;
+    }
+
+    /// <summary>The parts both detail panels share: title, icon, level bar, upgrade button, three stat bars and the animator.</summary>
+    static void Detail(Component detail, string animator)
+    {
+        Set(detail, "weaponTitle", Ui<TextMeshProUGUI>(detail, "Title"));
+        Set(detail, "iconImage", Ui<Image>(detail, "Icon"));
+        Set(detail, "weaponLevel", Ui<Image>(detail, "Level"));
+        Set(detail, "btnUpgrade", Label(Btn(detail, "ButtonUpgrade")));
+        Set(detail, "damageLevel", Ui<Image>(detail, "Damage"));
+        Set(detail, "fireRateLevel", Ui<Image>(detail, "FireRate"));
+        Set(detail, "ammoLevel", Ui<Image>(detail, "Ammo"));
+        Set(detail, animator, detail.gameObject.AddComponent<Animator>());
+    }
 
     static TopBarMenu TopBar(Component menu)
     {

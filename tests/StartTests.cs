@@ -26,6 +26,7 @@ public class StartTests : GameTest
     [Fact]
     public void ACompletedLevelGoesToTheMainMenu()
     {
+        PlayerPrefsManager.SetCompletedStage(1);
         PlayerPrefsManager.SetCompletedLevel(1);
         Assert.Equal("MainMenu", StartGame());
     }

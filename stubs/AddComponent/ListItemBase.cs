@@ -7,5 +7,11 @@ namespace AddComponent
     {
         /// <summary>The row's position in the list, set by <see cref="List.Create"/>.</summary>
         public int Index { get; set; }
+
+        /// <summary>What a tap on the row does (a row's Button is wired to it): selects it in its list.</summary>
+        public void Select()
+        {
+            GetComponentInParent<List>().SelectItem(Index);
+        }
     }
 }
