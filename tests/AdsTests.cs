@@ -28,18 +28,11 @@ static class AdsScene
         using (Engine.PrefabScope())
         {
             PurchaseDialog dialog = new GameObject("PurchaseDialog").AddComponent<PurchaseDialog>();
-            dialog.btnBuy = Child<Button>(dialog, "first_time_purchase").gameObject.AddComponent<IAPButton>();
+            dialog.btnBuy = MenuScene.Ui<Button>(dialog, "first_time_purchase").gameObject.AddComponent<IAPButton>();
             dialog.btnBuy.productId = "first_time_purchase";
-            dialog.btnClose = Child<Button>(dialog, "ButtonClose");
+            dialog.btnClose = MenuScene.Ui<Button>(dialog, "ButtonClose");
             MenuScene.Add(dialog);
         }
-    }
-
-    static T Child<T>(Component parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform), typeof(T));
-        go.transform.SetParent(parent.transform, false);
-        return go.GetComponent<T>();
     }
 }
 

@@ -629,13 +629,13 @@ public static class GamePlayScene
 
     static Image Img(Component parent, string name) { return Add<Image>(parent, name); }
 
-    static T Add<T>(GameObject parent, string name, params Type[] components) where T : Component
+    internal static T Add<T>(GameObject parent, string name, params Type[] components) where T : Component
     {
         return Add<T>(parent.transform, name, components);
     }
 
     /// <summary>A child object holding T and the other components given.</summary>
-    static T Add<T>(Component parent, string name, params Type[] components) where T : Component
+    internal static T Add<T>(Component parent, string name, params Type[] components) where T : Component
     {
         GameObject go = new GameObject(name, components);
         go.transform.SetParent(parent.transform, false);

@@ -529,7 +529,7 @@ public static class MenuScene
         return button;
     }
 
-    static T Ui<T>(Component parent, string name) where T : Component
+    internal static T Ui<T>(Component parent, string name) where T : Component
     {
         GameObject go = new GameObject(name, typeof(RectTransform), typeof(T));
         if (parent != null)

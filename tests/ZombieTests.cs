@@ -106,14 +106,14 @@ public class ZombieTests : GameTest
             root.zombieMultiHealth = health;
             DOTweenPath[] defaultPaths = paths.Select(x =>
             {
-                DOTweenPath path = Add<DOTweenPath>(root, "Path " + x);
+                DOTweenPath path = GamePlayScene.Add<DOTweenPath>(root, "Path " + x);
                 path.transform.position = new Vector3(x, 4);
                 path.wps = new List<Vector3> { new Vector3(x, -2) };
                 return path;
             }).ToArray();
             root.waves = waves.Select((subWaves, i) =>
             {
-                ZombieWave wave = Add<ZombieWave>(root, "Wave " + (i + 1));
+                ZombieWave wave = GamePlayScene.Add<ZombieWave>(root, "Wave " + (i + 1));
                 wave.defaultPaths = defaultPaths;
                 wave.warningMessage = i == waves.Length - 1 ? "Final Wave" : "Wave " + (i + 1);
                 wave.intervalWarning = 1;
@@ -139,8 +139,8 @@ public class ZombieTests : GameTest
             zombie.speed = 1;
             zombie.attackRate = 1;
             zombie.score = 100;
-            zombie.spriteHealthBar = Add<SpriteHealthBar>(zombie, "HealthBar");
-            zombie.spriteHealthBar.spriteProgress = Add<SpriteRenderer>(zombie.spriteHealthBar, "Progress");
+            zombie.spriteHealthBar = GamePlayScene.Add<SpriteHealthBar>(zombie, "HealthBar");
+            zombie.spriteHealthBar.spriteProgress = GamePlayScene.Add<SpriteRenderer>(zombie.spriteHealthBar, "Progress");
             zombie.spriteHealthBar.gameObject.SetActive(false);
             zombie.freezeIcePrefabs = new[] { Effect("Ice", typeof(FreezeIce)) };
             zombie.zombieExpPrefabs = new[] { Effect("Explosion") };
@@ -156,9 +156,9 @@ public class ZombieTests : GameTest
         ZombieHealer healer = Zombie<ZombieHealer>("Healer");
         using (Engine.PrefabScope())
         {
-            healer.healCollider = Add<CircleCollider2D>(healer, "HealArea", typeof(EffectHealArea));
+            healer.healCollider = GamePlayScene.Add<CircleCollider2D>(healer, "HealArea", typeof(EffectHealArea));
             healer.healCollider.radius = 3;
-            Add<SpriteRenderer>(healer.healCollider, "Circle");
+            GamePlayScene.Add<SpriteRenderer>(healer.healCollider, "Circle");
             healer.layerHeal = LayerMask.GetMask("Zombie");
             healer.effectHeal = Effect("Heal", typeof(ParticleSystem));
             healer.healRate = healer.healDuration = 1;
@@ -176,7 +176,7 @@ public class ZombieTests : GameTest
             guard.fastMovingRate = 2;
             guard.sheildTouchEffect = Effect("ShieldTouch");
             guard.effectBrokenShieldPrefab = Effect("ShieldBroken");
-            guard.sheildTouchEffectPosition = Add<Transform>(guard, "Shield");
+            guard.sheildTouchEffectPosition = GamePlayScene.Add<Transform>(guard, "Shield");
         }
         return guard;
     }
@@ -203,8 +203,8 @@ public class ZombieTests : GameTest
             dracula.effectExplosionAwake = Effect("Awakening");
             dracula.deathExpAwake = Effect("AwakenExplosion");
             dracula.freezeIceAwake = Effect("BigIce", typeof(FreezeIce));
-            dracula.colliderNormal = Add<BoxCollider2D>(dracula, "Normal");
-            dracula.colliderAwaken = Add<BoxCollider2D>(dracula, "Awaken");
+            dracula.colliderNormal = GamePlayScene.Add<BoxCollider2D>(dracula, "Normal");
+            dracula.colliderAwaken = GamePlayScene.Add<BoxCollider2D>(dracula, "Awaken");
             dracula.colliderAwaken.size = new Vector2(2, 2);
             dracula.colliderNormal.gameObject.layer = dracula.colliderAwaken.gameObject.layer = LayerMask.NameToLayer("Zombie");
         }
@@ -216,15 +216,15 @@ public class ZombieTests : GameTest
     static DialogueSystem Dialogue(string json)
     {
         DialogueSystem system = new GameObject("Dialogue", typeof(Canvas)).AddComponent<DialogueSystem>();
-        GameObject panel = system.dialoguePanelParent = Add<Transform>(system, "Panel").gameObject;
-        system.panelLeft = Add<Transform>(panel, "Left").gameObject;
-        system.iconCharacterLeft = Add<Image>(system.panelLeft, "Icon");
-        system.textNameLeft = Add<TextMeshProUGUI>(system.panelLeft, "Name");
-        system.textMessageRight = Add<TextMeshProUGUI>(system.panelLeft, "Message");
-        system.panelRight = Add<Transform>(panel, "Right").gameObject;
-        system.iconCharacterRight = Add<Image>(system.panelRight, "Icon");
-        system.textNameRight = Add<TextMeshProUGUI>(system.panelRight, "Name");
-        system.textMessageLeft = Add<TextMeshProUGUI>(system.panelRight, "Message");
+        GameObject panel = system.dialoguePanelParent = GamePlayScene.Add<Transform>(system, "Panel").gameObject;
+        system.panelLeft = GamePlayScene.Add<Transform>(panel, "Left").gameObject;
+        system.iconCharacterLeft = GamePlayScene.Add<Image>(system.panelLeft, "Icon");
+        system.textNameLeft = GamePlayScene.Add<TextMeshProUGUI>(system.panelLeft, "Name");
+        system.textMessageRight = GamePlayScene.Add<TextMeshProUGUI>(system.panelLeft, "Message");
+        system.panelRight = GamePlayScene.Add<Transform>(panel, "Right").gameObject;
+        system.iconCharacterRight = GamePlayScene.Add<Image>(system.panelRight, "Icon");
+        system.textNameRight = GamePlayScene.Add<TextMeshProUGUI>(system.panelRight, "Name");
+        system.textMessageLeft = GamePlayScene.Add<TextMeshProUGUI>(system.panelRight, "Message");
         panel.SetActive(false);
         system.gameObject.AddComponent<DialogueManager>().dialogueComponents = new[] { new DialogueComponent {
             icons = new[] { new Sprite(), new Sprite() }, textFile = new TextAsset(json), delayShowMessage = 0.05f } };
@@ -234,20 +234,8 @@ public class ZombieTests : GameTest
     static GameObject Effect(string name, params Type[] components)
     {
         GameObject effect = Engine.Prefab(name, components);
-        using (Engine.PrefabScope()) Add<SpriteRenderer>(effect, "Sprite");
+        using (Engine.PrefabScope()) GamePlayScene.Add<SpriteRenderer>(effect, "Sprite");
         return effect;
-    }
-
-    static T Add<T>(Component parent, string name, params Type[] components) where T : Component
-    {
-        return Add<T>(parent.gameObject, name, components);
-    }
-
-    static T Add<T>(GameObject parent, string name, params Type[] components) where T : Component
-    {
-        GameObject go = new GameObject(name, components);
-        go.transform.SetParent(parent.transform, false);
-        return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
     // ---- waves, walking, damage and death ----
