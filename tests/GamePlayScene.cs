@@ -229,7 +229,10 @@ public static class GamePlayScene
     /// sets its delay) to bring the Boss in from the top, with its start, attack spot and idle path to the right.</summary>
     public static GameLevelController Level(int zombies = 2, bool boss = false, Func<GameObject> waves = null)
     {
-        Zombie = ZombiePrefab();
+        Zombie = ZombiePrefab<ZombieNormal>("Zombie");
+        Zombie.damage = 60;
+        Zombie.speed = 3;
+        Zombie.ruby = 1;
         Boss = boss ? BossPrefab() : null;
         LevelDesign[] levels = new LevelDesign[3];
         for (int i = 0; i < levels.Length; i++)
@@ -280,19 +283,17 @@ public static class GamePlayScene
         }
     }
 
-    static ZombieNormal ZombiePrefab()
+    /// <summary>A zombie prefab of type T: 100 health, hits every second, with its health bar and its ice.</summary>
+    internal static T ZombiePrefab<T>(string name) where T : BaseEnemy
     {
         using (Engine.PrefabScope())
         {
-            GameObject go = new GameObject("Zombie", typeof(SpriteRenderer), typeof(Animator), typeof(BoxCollider2D), typeof(WaypointsEnemyMover));
+            GameObject go = new GameObject(name, typeof(SpriteRenderer), typeof(Animator), typeof(BoxCollider2D), typeof(WaypointsEnemyMover));
             go.layer = LayerMask.NameToLayer("Zombie");
-            ZombieNormal zombie = go.AddComponent<ZombieNormal>();
+            T zombie = go.AddComponent<T>();
             zombie.maxHealth = 100;
-            zombie.damage = 60;
-            zombie.speed = 3;
             zombie.attackRate = 1;
             zombie.score = 100;
-            zombie.ruby = 1;
             zombie.spriteHealthBar = Add<SpriteHealthBar>(zombie, "HealthBar");
             zombie.spriteHealthBar.spriteProgress = Add<SpriteRenderer>(zombie.spriteHealthBar, "Progress");
             zombie.freezeIcePrefabs = new[] { new GameObject("Ice", typeof(SpriteRenderer), typeof(FreezeIce)) };

@@ -129,25 +129,18 @@ public class ZombieTests : GameTest
     /// <summary>A zombie prefab: 100 health, walks 1 unit a second, hits for 10 every second.</summary>
     static T Zombie<T>(string name) where T : BaseEnemy
     {
+        T zombie = GamePlayScene.ZombiePrefab<T>(name);
+        zombie.damage = 10;
+        zombie.speed = 1;
         using (Engine.PrefabScope())
         {
-            GameObject go = new GameObject(name, typeof(SpriteRenderer), typeof(Animator), typeof(BoxCollider2D), typeof(WaypointsEnemyMover));
-            go.layer = LayerMask.NameToLayer("Zombie");
-            T zombie = go.AddComponent<T>();
-            zombie.maxHealth = 100;
-            zombie.damage = 10;
-            zombie.speed = 1;
-            zombie.attackRate = 1;
-            zombie.score = 100;
-            zombie.spriteHealthBar = GamePlayScene.Add<SpriteHealthBar>(zombie, "HealthBar");
-            zombie.spriteHealthBar.spriteProgress = GamePlayScene.Add<SpriteRenderer>(zombie.spriteHealthBar, "Progress");
             zombie.spriteHealthBar.gameObject.SetActive(false);
             zombie.freezeIcePrefabs = new[] { Effect("Ice", typeof(FreezeIce)) };
             zombie.zombieExpPrefabs = new[] { Effect("Explosion") };
             zombie.zombieExpByFlamePrefabs = new[] { Effect("Burnt") };
             zombie.bloodExpPrefabs = new[] { Effect("Blood") };
-            return zombie;
         }
+        return zombie;
     }
 
     /// <summary>Heals the zombies within 3 units by 50 over about a second, every second.</summary>
