@@ -13,9 +13,6 @@ namespace AddComponent
 
         private readonly System.Collections.Generic.List<ListItemBase> items = new System.Collections.Generic.List<ListItemBase>();
 
-        /// <summary>The index last passed to <see cref="CenterOnItem"/>, or -1.</summary>
-        public int CenteredIndex { get; private set; } = -1;
-
         /// <summary>
         /// Instantiates count rows from the prefab under this list, active, with Index 0..count-1,
         /// and raises onItemLoaded for each.
@@ -75,9 +72,9 @@ namespace AddComponent
             }
         }
 
+        /// <summary>Nothing is scrolled, so there is nothing to centre.</summary>
         public void CenterOnItem(int index)
         {
-            CenteredIndex = index;
         }
     }
 }

@@ -15,11 +15,7 @@ namespace UnityEngine.Advertisements
 
         static Advertisement()
         {
-            Engine.Resetting += () =>
-            {
-                ready.Clear();
-                isInitialized = false;
-            };
+            Engine.Resetting += () => ready.Clear();
         }
 
         public static bool isSupported
@@ -27,11 +23,8 @@ namespace UnityEngine.Advertisements
             get { return true; }
         }
 
-        public static bool isInitialized { get; private set; }
-
         public static void Initialize(string gameId)
         {
-            isInitialized = true;
         }
 
         public static bool IsReady(string placementId)

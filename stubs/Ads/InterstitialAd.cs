@@ -1,4 +1,4 @@
-// Stand-in for GoogleMobileAds.Api.InterstitialAd (AdMob): loads are only recorded; an interstitial is loaded only when a test calls SimulateLoaded.
+// Stand-in for GoogleMobileAds.Api.InterstitialAd (AdMob): a load does nothing by itself; an interstitial is loaded only when a test calls SimulateLoaded.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,9 +25,6 @@ namespace GoogleMobileAds.Api
         private readonly string adUnitId;
         private bool loaded;
 
-        /// <summary>Whether LoadAd was called on this interstitial.</summary>
-        public bool LoadRequested { get; private set; }
-
         static InterstitialAd()
         {
             Engine.Resetting += () => live.Clear();
@@ -41,7 +38,6 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            LoadRequested = true;
         }
 
         public bool IsLoaded()

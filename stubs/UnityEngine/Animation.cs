@@ -33,7 +33,6 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        readonly HashSet<string> triggers = new HashSet<string>();
         double stateStart;
 
         public RuntimeAnimatorController runtimeAnimatorController;
@@ -57,9 +56,8 @@ namespace UnityEngine
             stateStart = Time.timeD;
         }
 
-        public void SetTrigger(string name) { triggers.Add(name); TriggerHistory.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
-        public bool IsTriggerSet(string name) { return triggers.Contains(name); }
+        public void SetTrigger(string name) { TriggerHistory.Add(name); }
+        public void ResetTrigger(string name) { }
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
         public void SetFloat(string name, float value) { floats[name] = value; }
@@ -67,11 +65,7 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { ints[name] = value; }
         public int GetInteger(string name) { return ints.TryGetValue(name, out int v) ? v : 0; }
 
-        public void Rebind()
-        {
-            triggers.Clear();
-            stateStart = Time.timeD;
-        }
+        public void Rebind() { stateStart = Time.timeD; }
 
         public void Update(float deltaTime) { }
 
