@@ -22,6 +22,7 @@ public class AdmobAds : AdsNetwork {
     /// previously shown placement, or Default if nothing has been shown yet.
     /// </summary>
     private AdPlacement currentAdPlacement;
+    private bool isRewarded;
 
     private readonly Dictionary<AdPlacement, string> _placementIds = new Dictionary<AdPlacement, string> {
         {AdPlacement.Default, "ca-app-pub-0000000000000000/0000000001"},
@@ -264,25 +265,24 @@ public class AdmobAds : AdsNetwork {
         }
     }
 
-    /// <summary>
-    /// Closing is reported as a completed view even when the user closed before the reward, so the
-    /// game may receive onAdFinished twice for one rewarded view: once on reward and once on close.
-    /// </summary>
     private void HandleAdClosed(object sender, EventArgs args) {
         print("Admob ad closed=" + currentAdPlacement);
-        if (onAdFinished != null) {
+        // A rewarded view was already reported as completed; a view closed without the reward is not.
+        if (onAdFinished != null && !isRewarded) {
             AdEndedEventArgs failEvent = new AdEndedEventArgs {
-                IsCompletedView = true,
+                IsCompletedView = false,
                 IsFailedToLoad = false,
                 TimeWatched = 0,
                 WasCallToActionClicked = false
             };
             onAdFinished(currentAdPlacement, failEvent);
         }
+        isRewarded = false;
     }
 
     private void HandleRewardBasedVideoRewarded(object sender, Reward args) {
         print("Admob ad rewarded=" + currentAdPlacement);
+        isRewarded = true;
         if (onAdFinished != null) {
             AdEndedEventArgs failEvent = new AdEndedEventArgs {
                 IsCompletedView = true,

@@ -25,9 +25,9 @@ public class Cinema
     {
         // The LOADING notice stays up until the ad starts or finishes, and both handlers hide it.
         NotificationMenu.Show("LOADING");
+        Instance.reward = RemoteSettingsConfig.CinemaReward;
         Instance.StartMovie();
 
-        Instance.reward = RemoteSettingsConfig.CinemaReward;
         OneTracker.Instance.TriggerEvent(FireBaseEvent.EVENT_OPEN_CINEMA, Instance.parameters.ToArray());
     }
 

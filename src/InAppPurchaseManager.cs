@@ -48,6 +48,9 @@ public class InAppPurchaseManager
 
         switch (product.definition.id)
         {
+            case PRODUCT_GOLD_1K:
+                GetRewarded(product, new OpCoin(1000, 0));
+                break;
             case PRODUCT_GOLD_20K:
                 GetRewarded(product, new OpCoin(20000, 0));
                 break;

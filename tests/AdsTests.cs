@@ -78,25 +78,34 @@ public class AdsTests : GameTest
     // ---- cinema ----
 
     [Theory]
-    [InlineData(ShowResult.Finished, "CONGRATS: You earn 450 golds!", 450)]
-    [InlineData(ShowResult.Skipped, "NOTICE: You have to finish watching the movie\nto be rewarded!", 0)]
-    public void CinemaRewardsTheRemoteGoldOnlyForAFullView(ShowResult result, string dialog, int golds)
+    [InlineData("UnityAds", true, "CONGRATS: You earn 450 golds!", 450)]
+    [InlineData("UnityAds", false, "NOTICE: You have to finish watching the movie\nto be rewarded!", 0)]
+    [InlineData("Admob", true, "CONGRATS: You earn 450 golds!", 450)]
+    [InlineData("Admob", false, "NOTICE: You have to finish watching the movie\nto be rewarded!", 0)]
+    public void CinemaRewardsTheRemoteGoldOnceOnlyForAFullView(string network, bool full, string dialog, int golds)
     {
         AdsScene.MainMenu();
         Engine.Step();
         Push("cinema_reward", 450);
+        Push("priority_ad_network", network);
         Button cinema = MenuButton("ButtonCinema");
         Assert.False(cinema.gameObject.activeSelf);
         StepUntil(() => cinema.gameObject.activeSelf);
-        Advertisement.SetReady("cinema", result);
+        if (network == "Admob") RewardBasedVideoAd.Instance.SimulateLoaded(full);
+        else Advertisement.SetReady("cinema", full ? ShowResult.Finished : ShowResult.Skipped);
 
         Click(cinema);
         Assert.True(Loading);
+        // The opening is logged with this show's reward.
+        FirebaseAnalytics.LoggedEvent open = FirebaseAnalytics.Events.Single(e => e.Name == "CINEMA_OPEN");
+        Assert.Equal(450L, open.Parameters.Last(p => p.Name == "rewarded").Value);
         StepUntil(() => Dialog != null);
+        Engine.Steps(3);
 
         Assert.Equal(dialog, Dialog);
         Assert.False(Loading);
         Assert.Equal(golds, MoneySystem.Instance.GetCurrentGolds());
+        Assert.Single(FirebaseAnalytics.Events, e => e.Name.StartsWith(full ? "CINEMA_COMPLETE_" + network : "CINEMA_QUIT_" + network));
         AssertNoExceptions();
     }
 
@@ -199,9 +208,10 @@ public class AdsTests : GameTest
     // ---- bank ----
 
     [Theory]
-    [InlineData("ruby_20", false, "NOTICE", 0)]
-    [InlineData("ruby_20", true, "SUCCESS", 20)]
-    public void BankGrantsOnlyAPaidPurchase(string product, bool paid, string title, int rubies)
+    [InlineData("ruby_20", false, "NOTICE", 0, 0)]
+    [InlineData("ruby_20", true, "SUCCESS", 0, 20)]
+    [InlineData("gold_1k", true, "SUCCESS", 1000, 0)]
+    public void BankGrantsOnlyAPaidPurchase(string product, bool paid, string title, int golds, int rubies)
     {
         AdsScene.MainMenu();
         Engine.Step();
@@ -213,6 +223,7 @@ public class AdsTests : GameTest
         StepUntil(() => Dialog != null);
 
         Assert.StartsWith(title + ":", Dialog);
+        Assert.Equal(golds, MoneySystem.Instance.GetCurrentGolds());
         Assert.Equal(rubies, MoneySystem.Instance.GetCurrentRubys());
         AssertNoExceptions();
     }

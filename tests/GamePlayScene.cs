@@ -553,6 +553,8 @@ public static class GamePlayScene
 
             NotificationMenu notification = Prefab<NotificationMenu>();
             notification.txtMessage = Txt(notification, "Message");
+            // BaseWeapon hides the notice and reads NotificationMenu.Instance afterwards: it is kept when closed.
+            notification.DestroyWhenClosed = false;
 
             WarningMenu warning = Prefab<WarningMenu>(typeof(CanvasGroup));
             warning.txtMessageNormal = Txt(warning, "Normal");

@@ -160,9 +160,9 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
-    public void AnEmptyClipReloadsOverTheReloadTimeAndAnEmptyTotalShowsOutOfAmmo()
+    public void AnEmptyClipReloadsOverTheReloadTimeAndAnEmptyTotalShowsOutOfAmmoAlsoOnASwitchBack()
     {
-        Play(new[] { WEAPON_TYPE.AK47 });
+        Play(new[] { WEAPON_TYPE.AK47, WEAPON_TYPE.M4A1 }, speed: 0.2f);
         BaseWeapon gun = Gun;
         AmmoPercentProgress gauge = (AmmoPercentProgress)Hud.ammunitionBeltBar.ak47AmmoClipBar;
         EasyTouch.TouchDown(OnScreen(new Vector3(3, -1)));
@@ -180,6 +180,17 @@ public class WeaponTests : GameTest
         Engine.Steps(2);
         Assert.Equal("OUT OF AMMO", Dialog<NotificationMenu>.Instance.txtMessage.text);
         Assert.Equal(0, gun.currentAmmoInClip);
+        Lift();
+
+        // Switching from a reloading gun to the empty one shows the notice again.
+        InGameWeaponSlot[] slots = Object.FindObjectOfType<InGameWeaponList>().weaponSlots;
+        Click(slots[1].GetComponent<Button>());
+        EasyTouch.TouchDown(OnScreen(new Vector3(3, -1)));
+        StepUntil(() => Dialog<NotificationMenu>.Instance != null && Dialog<NotificationMenu>.Instance.txtMessage.text == "RELOADING");
+        Click(slots[0].GetComponent<Button>());
+        Assert.Equal("OUT OF AMMO", Dialog<NotificationMenu>.Instance.txtMessage.text);
+        Assert.True(Dialog<NotificationMenu>.Instance.gameObject.activeSelf);
+        Engine.Advance(1);
         AssertNoExceptions();
     }
 
