@@ -6,7 +6,7 @@ using Firebase.Analytics;
 using UnityEngine.Events;
 
 /// <summary>
-/// A lazily created single instance, so its parameters list is shared by every Show call.
+/// A lazily created single instance; its parameters list holds the current Show call's values.
 /// </summary>
 public class Cinema
 {
@@ -33,6 +33,7 @@ public class Cinema
 
     private void StartMovie()
     {
+        this.parameters.Clear();
         // Assigning these handlers replaces any earlier ones on the shared ad controller.
         Finder.Instance.adsController.OnAdCompleted = HandleOnMovieFinished;
         Finder.Instance.adsController.OnAdStarted = HandleOnMovieStarted;

@@ -39,6 +39,11 @@ public class OneTracker : MonoBehaviour
     void Awake()
     {
         InitSingleTon();
+        // A duplicate destroyed by InitSingleTon must not listen for scene loads.
+        if (instance != this)
+        {
+            return;
+        }
 
         // Only a scene name that differs from the last one tracked is reported, so reloading the
         // same scene sends no new screen event.

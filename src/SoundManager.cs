@@ -76,7 +76,10 @@ public class SoundManager : SingletonBehaviour<SoundManager>
     {
         base.Awake();
 
-        SceneManager.sceneLoaded += OnSceneLoaded;
+        if (Instance == this)
+        {
+            SceneManager.sceneLoaded += OnSceneLoaded;
+        }
     }
 
     public void InitSounds()
@@ -91,6 +94,7 @@ public class SoundManager : SingletonBehaviour<SoundManager>
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        SceneManager.sceneLoaded -= OnSceneLoaded;
         EventManager.Instance.RemoveListener<OnSoundVolumeChange>(OnSoundVolumeChange);
         EventManager.Instance.RemoveListener<OnMusicVolumeChange>(OnMusicVolumeChange);
     }
@@ -104,6 +108,11 @@ public class SoundManager : SingletonBehaviour<SoundManager>
     {
         channelSoundGroupIds.Clear();
         loopSoundGroupIds.Clear();
+        // A delayed loop re-registers itself after each wait, so it is stopped, not just forgotten.
+        foreach (IEnumerator loopSoundIe in loopSoundDelayGroupIds.Values)
+        {
+            StopCoroutine(loopSoundIe);
+        }
         loopSoundDelayGroupIds.Clear();
 
         InitSounds();

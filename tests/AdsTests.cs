@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -297,6 +298,12 @@ public class AdsTests : GameTest
         FirebaseAnalytics.LoggedEvent click = FirebaseAnalytics.Events.Last();
         Assert.Equal("FTP_IAP_BUTTON_CLICK", click.Name);
         Assert.Equal(new[] { "current_level=level_2_3", "source=MainMenu" }, click.Parameters.Select(p => p.ToString()));
+
+        // The Splash scene's tracker again (a reload): the duplicate goes and sends no screens of its own.
+        new GameObject("OneTracker").AddComponent<OneTracker>();
+        SceneManager.LoadScene("Loading");
+        Engine.Step();
+        Assert.Equal(new[] { "MainMenu", "Loading" }, FirebaseAnalytics.Screens.Select(s => s.ScreenName));
         AssertNoExceptions();
     }
 

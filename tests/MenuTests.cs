@@ -141,6 +141,22 @@ public class MenuTests : GameTest
         AssertNoExceptions();
     }
 
+    [Fact]
+    public void ADelayedLoopStartedAgainAfterASceneLoadEndsAtItsStop()
+    {
+        OpenMainMenu();
+        AudioClip clip = new AudioClip { name = "no_ammo", length = 0.2f };
+        SoundManager.Instance.PlayLoopSoundWithDelay(1, clip, 0.5f);
+        SceneManager.LoadScene("MainMenu");
+        Engine.Step();
+        SoundManager.Instance.PlayLoopSoundWithDelay(1, clip, 0.5f);
+        Engine.Advance(1f);
+        SoundManager.Instance.StopLoopSoundWithDelay(1);
+        Engine.Advance(2f);
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.OneShots.Contains(clip));
+        AssertNoExceptions();
+    }
+
     [Theory]
     [InlineData("ButtonRate", false)]
     [InlineData("ButtonQuit", true)]
