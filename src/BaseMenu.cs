@@ -6,13 +6,13 @@ public class BaseMenu : MonoBehaviour
 
     void Update()
     {
-        // GetKey is true on every frame the key is held, so these handlers can run repeatedly.
-        if (Input.GetKey(KeyCode.Home))
+        // GetKeyDown is true only on the frame the key goes down, so a held key runs each handler once.
+        if (Input.GetKeyDown(KeyCode.Home))
         {
             onHomePressed();
         }
 
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             onBackPressed();
         }

@@ -85,7 +85,7 @@ public class ButtonTut : BaseTut, ITutLearner
             return;
         }
         button.onClick.RemoveListener(HandleOnClickedButton);
-        // The fake button listener is left in place, so re-enabling adds another.
+        fakeButton.onClick.RemoveListener(ForwardOnClickedEvent);
         if (tutLearner == null || tutLearner.OnLearningCompleted == null)
         {
             return;

@@ -32,8 +32,8 @@ public class GameOverMenu : Menu<GameOverMenu>
     private bool isRewarded;
 
     /// <summary>
-    /// The parameters gather across calls: Show and each ad callback append to the same list and
-    /// never clear it.
+    /// The parameters gather across calls: Show starts the list again and each ad callback appends
+    /// to it.
     /// </summary>
     private List<Firebase.Analytics.Parameter> parameters = new List<Firebase.Analytics.Parameter>();
     
@@ -43,6 +43,10 @@ public class GameOverMenu : Menu<GameOverMenu>
         Menu<GameOverMenu>.Open();
         Menu<GameOverMenu>.Instance.gold = gold;
         Menu<GameOverMenu>.Instance.ruby = ruby;
+        // A reused screen starts each defeat with no reward, reward ad or parameters of the last.
+        Menu<GameOverMenu>.Instance.isRewarded = false;
+        Menu<GameOverMenu>.Instance.isShowVideoAds = false;
+        Menu<GameOverMenu>.Instance.parameters.Clear();
         Menu<GameOverMenu>.Instance.txtScore.GetComponent<NumberCounterEffect>().AddValue(score);
         Menu<GameOverMenu>.Instance.txtCoin.GetComponent<NumberCounterEffect>().AddValue(gold);
         Menu<GameOverMenu>.Instance.parameters.Add(new Firebase.Analytics.Parameter("score", score));
@@ -87,8 +91,8 @@ public class GameOverMenu : Menu<GameOverMenu>
     //UI Event
     void HandleBtnX2Coin()
     {
-        // The button stays disabled after one press, even when the cooldown is still running and
-        // no ad is shown.
+        // The button is disabled on each press, even when the cooldown is still running and no ad
+        // is shown; only an ad that ends without a full view enables it again.
         btnX2Coin.interactable = false;
         if (isProcessing)
         {
@@ -129,6 +133,7 @@ public class GameOverMenu : Menu<GameOverMenu>
         // from a view that was skipped.
         if (adEndedEventArgs.IsCompletedView == false)
         {
+            btnX2Coin.interactable = true;
             string title = "NOTICE";
             string message = "You have to finish watching the movie\nto be rewarded!";
             if (adEndedEventArgs.IsFailedToLoad)

@@ -71,17 +71,13 @@ public class LevelButton : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The isLocked field is never assigned here, so IsLocked keeps returning false whatever is
-    /// passed.
-    /// </summary>
     public void SetLocked(bool isLocked = true)
     {
+        this.isLocked = isLocked;
         if (isLocked)
         {
             button.image.sprite = lockedImage;
-            // The pressed sprite is set only while locked; unlocking leaves the last sprite state
-            // in place.
+            // The pressed sprite is set only while locked; unlocking clears the sprite state again.
             SpriteState spriteState = new SpriteState();
             spriteState.pressedSprite = lockedPressedImage;
             button.spriteState = spriteState;
@@ -96,6 +92,7 @@ public class LevelButton : MonoBehaviour
         {
             button.interactable = true;
             button.image.sprite = unlockedImage;
+            button.spriteState = new SpriteState();
             title.SetActive(true);
             for (int i = 0; i < stars.Length; i++)
             {

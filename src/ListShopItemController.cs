@@ -23,6 +23,8 @@ public class ListShopItemController : MonoBehaviour
 		BaseItemInfor info = itemList[item.Index % itemList.Count];
 		(item as ListWeaponItem).SetItemSelected(item.Index == selectedIndex);
 		(item as ListWeaponItem).SetImage(info.displaySprites.shopSprite);
+		// A redrawn or reused row may still hold a locked entry's black tint, so the tint starts white.
+		(item as ListWeaponItem).SetUnlock(true);
 		// Locked items show their locked sprite if one exists, and otherwise a blacked-out image.
 		// The star fill maps level 1..maxLevel onto 0..1, with level 1 drawn as 0.1 so it stays
 		// visible. For example, level 3 of 5 gives 0.5.

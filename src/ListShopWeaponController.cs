@@ -24,6 +24,8 @@ public class ListShopWeaponController : MonoBehaviour
 		BaseWeaponInfor info = weaponList[item.Index % weaponList.Count];
 		(item as ListWeaponItem).SetItemSelected(item.Index == selectedIndex);
 		(item as ListWeaponItem).SetImage(info.displaySprites.shopSprite);
+		// A redrawn or reused row may still hold a locked entry's black tint, so the tint starts white.
+		(item as ListWeaponItem).SetUnlock(true);
 		// Locked items use the locked sprite if present, and otherwise a black silhouette. Stars
 		// fill (level-1)/(maxLevel-1), with 0.1 for level 1, so level 5 of 5 gives 1.0.
 		if (!info.isUnlock) {

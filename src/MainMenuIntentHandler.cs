@@ -50,11 +50,15 @@ public class MainMenuIntentHandler : MonoBehaviour
 		var levelNumber = PlayerPrefsManager.GetSelectedLevel();
 
 		// levelOfStages is indexed by stage minus one. With 10 levels per stage, finishing level
-		// 10 of stage 1 moves to stage 2, level 1.
+		// 10 of stage 1 moves to stage 2, level 1; after the last level of the last stage the
+		// selection stays.
 		if (levelNumber >= GameConfig.Instance.levelOfStages[stageNumber - 1])
 		{
-			PlayerPrefsManager.SetSelectedStage(stageNumber + 1);
-			PlayerPrefsManager.SetSelectedLevel(1);
+			if (stageNumber < GameConfig.Instance.levelOfStages.Length)
+			{
+				PlayerPrefsManager.SetSelectedStage(stageNumber + 1);
+				PlayerPrefsManager.SetSelectedLevel(1);
+			}
 		}
 		else
 		{

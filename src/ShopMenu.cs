@@ -94,7 +94,7 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 		if (!itemInfor.isUnlock) {
 			dialogTitle = "UNLOCK";
 			cost = itemInfor.costToUnlock;
-		} else {
+		} else if (playerEquipmentsManager != null) {
 			BaseItemUpgrader<BaseItemInfor> itemUpgrader = playerEquipmentsManager.GetItemUpgrader(itemInfor.type);
 			if (itemUpgrader != null) {
 				// GetInfor is asked for currentLevel + 1; a null result means no next level, and
@@ -155,8 +155,10 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 						// The returned object replaces the old entry at the same position; the
 						// list is reassigned so the panel redraws from the new data.
 						itemInforList[position] = unlockedItem;
-						itemListPanel.ItemList = itemInforList;
-						itemListPanel.Show(0);
+						if (itemListPanel != null) {
+							itemListPanel.ItemList = itemInforList;
+							itemListPanel.Show(0);
+						}
 						if (itemDetailPanel != null) {
 							itemDetailPanel.Show(position, unlockedItem);
 						}
@@ -175,8 +177,10 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 				if (response.status == ErrorCode.OK) {
 					if (upgradedItem != null) {
 						itemInforList[position] = upgradedItem;
-						itemListPanel.ItemList = itemInforList;
-						itemListPanel.Show(0);
+						if (itemListPanel != null) {
+							itemListPanel.ItemList = itemInforList;
+							itemListPanel.Show(0);
+						}
 						if (itemDetailPanel != null) {
 							itemDetailPanel.Show(position, upgradedItem);
 						}
@@ -218,7 +222,7 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 		if (!weaponInfor.isUnlock) {
 			dialogTitle = "UNLOCK";
 			cost = weaponInfor.costToUnlock;
-		} else {
+		} else if (playerEquipmentsManager != null) {
 			BaseWeaponUpgrader<BaseWeaponInfor> weaponUpgrader = playerEquipmentsManager.GetWeaponUpgrader(weaponInfor.type);
 			if (weaponUpgrader != null) {
 				nextInfor = weaponUpgrader.GetInfor(weaponUpgrader.currentLevel + 1);
@@ -266,8 +270,10 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 				if (response.status == ErrorCode.OK) {
 					if (unlockedWeapon != null) {
 						weaponInforList[position] = unlockedWeapon;
-						weaponListPanel.WeaponList = weaponInforList;
-						weaponListPanel.Show(0);
+						if (weaponListPanel != null) {
+							weaponListPanel.WeaponList = weaponInforList;
+							weaponListPanel.Show(0);
+						}
 						if (weaponDetailPanel != null) {
 							weaponDetailPanel.Show(position, unlockedWeapon);
 						}
@@ -288,8 +294,10 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 				if (response.status == ErrorCode.OK) {
 					if (upgradedWeapon != null) {
 						weaponInforList[position] = upgradedWeapon;
-						weaponListPanel.WeaponList = weaponInforList;
-						weaponListPanel.Show(0);
+						if (weaponListPanel != null) {
+							weaponListPanel.WeaponList = weaponInforList;
+							weaponListPanel.Show(0);
+						}
 						if (weaponDetailPanel != null) {
 							weaponDetailPanel.Show(position, upgradedWeapon);
 						}

@@ -71,8 +71,8 @@ public class StageMenu : Menu<StageMenu> {
 			// The level is copied into a local so each listener keeps its own number instead of
 			// the shared loop index.
 			int level = i + 1;
-			// Listeners are added on every Show and never removed here, so a button opened more
-			// than once holds several listeners.
+			// The listener of an earlier Show is removed first, so a reopened menu runs one click once.
+			levelButtons[i].GetComponent<Button>().onClick.RemoveAllListeners();
 			levelButtons[i].GetComponent<Button>().onClick.AddListener(() => {
 				OnLevelButtonClick(level);
 			});

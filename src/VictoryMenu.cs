@@ -46,8 +46,8 @@ public class VictoryMenu : Menu<VictoryMenu>
     private bool isShowVideoAds;
     private bool isRewarded;
     /// <summary>
-    /// Analytics parameters accumulate over the screen's lifetime and are sent with every later
-    /// event. Nothing here ever clears the list, so reopening the menu keeps adding to it.
+    /// Analytics parameters of the current victory, sent with every later event; Show starts the
+    /// list again.
     /// </summary>
     private List<Parameter> parameters = new List<Parameter>();
     #endregion
@@ -58,6 +58,10 @@ public class VictoryMenu : Menu<VictoryMenu>
         Open();
         Instance.gold = gold;
         Instance.ruby = ruby;
+        // A reused screen starts each victory with no reward, reward ad or parameters of the last.
+        Instance.isRewarded = false;
+        Instance.isShowVideoAds = false;
+        Instance.parameters.Clear();
         
         Instance.txtScore.GetComponent<NumberCounterEffect>().AddValue(score);
         Instance.txtCoin.GetComponent<NumberCounterEffect>().AddValue(gold);
@@ -131,7 +135,7 @@ public class VictoryMenu : Menu<VictoryMenu>
     void HandleBtnX2Coin()
     {
         // Disabled first so a second tap cannot start another ad while this one is pending. It is
-        // only enabled again through CheckX2CoinState.
+        // enabled again through CheckX2CoinState, or when the ad ends without a full view.
         btnX2Coin.interactable = false;
         if (isProcessing)
         {
@@ -169,6 +173,7 @@ public class VictoryMenu : Menu<VictoryMenu>
         parameters.Add(new Parameter("x2_success", adEndedEventArgs.IsCompletedView.ToString()));
         if (!adEndedEventArgs.IsCompletedView)
         {
+            btnX2Coin.interactable = true;
             var title = "NOTICE";
             var message = "You have to finish watching the movie\nto be rewarded!";
             if (adEndedEventArgs.IsFailedToLoad)

@@ -38,6 +38,10 @@ public class WarningMenu : Dialog<WarningMenu>
 	{
 		Open ();
 
+		// A close still pending from an earlier Hide is stopped with its fade, so it cannot close
+		// this warning.
+		Instance.StopAllCoroutines();
+		Instance.canvasGroup.DOKill();
 		Instance.canvasGroup.DOFade(1f, 0.6f);
 
 		ChangeWarningImageAppearByType (type, message);

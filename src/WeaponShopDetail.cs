@@ -82,7 +82,10 @@ public class WeaponShopDetail : MonoBehaviour
 
         // The rotation is reset on each Show, so a tilt from a previously shown locked weapon does
         // not carry over.
-        iconImage.transform.rotation = Quaternion.identity;
+        if (iconImage != null)
+        {
+            iconImage.transform.rotation = Quaternion.identity;
+        }
         if (iconImage != null && !weaponInfor.isUnlock && weaponInfor.displaySprites.equipSpriteLocked != null)
         {
             iconImage.sprite = weaponInfor.displaySprites.equipSpriteLocked;

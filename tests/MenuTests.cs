@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AddComponent;
+using Firebase.Analytics;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -176,6 +177,7 @@ public class MenuTests : GameTest
         Sprite on = StageMenu.Instance.starOn, off = StageMenu.Instance.starOff;
         Assert.Equal("MEGA MALL", StageMenu.Instance.title.text);
         Assert.Equal(new[] { true, true, true, false }, levels.Take(4).Select(l => l.GetButton().interactable));
+        Assert.Equal(new[] { false, false, false, true }, levels.Take(4).Select(l => l.IsLocked));
         Assert.Equal(new[] { on, on, on, on, off, off }, levels.Take(2).SelectMany(l => l.stars).Select(s => s.sprite));
         Assert.DoesNotContain(levels[2].stars, star => star.enabled);
 
@@ -195,6 +197,18 @@ public class MenuTests : GameTest
         Engine.Step();
         Assert.Equal("StageMenu", TopMenu());
         Assert.Equal(0, PlayerPrefsManager.GetSelectedLevel());
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void AStageMenuKeptWhenClosedAndOpenedAgainOpensEquipOnceForATap()
+    {
+        LevelButton[] levels = OpenStage1();
+        StageMenu.Instance.DestroyWhenClosed = false;
+        Click(StageMenu.Instance.topBarMenu.buttonLeft);
+        Click(MainMenu.Instance, "ButtonStage1");
+        Click(levels[2].GetButton());
+        Assert.Single(FirebaseAnalytics.Events, e => e.Name == FireBaseEvent.EVENT_OPEN_EQUIP_FROM_STAGE);
         AssertNoExceptions();
     }
 
@@ -286,9 +300,10 @@ public class MenuTests : GameTest
     [InlineData("MainMenu", "Equip", true, 3, "EquipMenu", 1, 4)]
     [InlineData("MainMenu", "Equip", true, 16, "EquipMenu", 2, 1)]
     [InlineData("GamePlay", "Stage", true, 3, "MainMenu", 1, 3)]
-    public void BackFromALevelTheIntentOpensItsMenuOnTheNextLevel(string scene, string openMenu, bool nextLevel, int level, string menu, int newStage, int newLevel)
+    [InlineData("MainMenu", "Equip", true, 16, "EquipMenu", 3, 16, 3)]
+    public void BackFromALevelTheIntentOpensItsMenuOnTheNextLevel(string scene, string openMenu, bool nextLevel, int level, string menu, int newStage, int newLevel, int stage = 1)
     {
-        PlayerPrefsManager.SetSelectedStage(1);
+        PlayerPrefsManager.SetSelectedStage(stage);
         PlayerPrefsManager.SetSelectedLevel(level);
         Intent intent = new Intent(scene);
         intent.PutExtra("open_menu", openMenu);
@@ -359,6 +374,29 @@ public class MenuTests : GameTest
         new DialogBuilder().SetTitle("NOTICE").SetCancelable(cancelable).Show();
         PressBack();
         Assert.Equal(top, TopMenu());
+        AssertNoExceptions();
+    }
+
+    class CountingBackMenu : BaseMenu
+    {
+        public int backs;
+
+        public override bool onBackPressed()
+        {
+            backs++;
+            return base.onBackPressed();
+        }
+    }
+
+    [Fact]
+    public void ABackKeyHeldOverFramesIsOneBackPress()
+    {
+        CountingBackMenu menu = new GameObject("Menu", typeof(CanvasGroup)).AddComponent<CountingBackMenu>();
+        Input.SetKey(KeyCode.Escape, true);
+        Engine.Steps(3);
+        Input.SetKey(KeyCode.Escape, false);
+        Engine.Step();
+        Assert.Equal(1, menu.backs);
         AssertNoExceptions();
     }
 
