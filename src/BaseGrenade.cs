@@ -28,8 +28,8 @@ public class BaseGrenade : MonoBehaviour
     protected Animator animator;
 
     /// <summary>
-    /// The mover speed is copied from the inspector value here, so a speed set later through
-    /// SetAttributes does not reach the mover.
+    /// The mover speed is copied from the speed field here, and again when SetAttributes sets a
+    /// new speed.
     /// </summary>
     protected virtual void Awake()
     {
@@ -53,6 +53,7 @@ public class BaseGrenade : MonoBehaviour
         this.damage = damage;
         this.speed = speed;
         this.radius = radius;
+        CacheData();
     }
 
     protected virtual void Move()

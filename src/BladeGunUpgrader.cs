@@ -9,12 +9,11 @@ public class BladeGunUpgrader : BaseWeaponUpgrader<BaseWeaponInfor> {
 	public float baseChildBladePercentIncreasing = 0.1f;
 
 	/// <summary>
-	/// Overwrites the scaled blade count with the base value after GetUpgradeInfor.
+	/// Keeps the blade count that GetUpgradeInfor scales by level.
 	/// </summary>
 	public BaseWeaponInfor GetBladeUpgradeInfor (int level) {
 		BaseWeaponInfor t = new BladeGunInfor ();
 		t = GetUpgradeInfor (t, level);
-		(t as BladeGunInfor).totalChildBladeCreated = baseChildBladeCreated;
 		return t;
 	}
 

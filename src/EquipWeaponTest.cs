@@ -49,16 +49,19 @@ public class EquipWeaponTest : MonoBehaviour
 
             for (int i = 0; i < weaponList.Length; i++)
             {
-                weaponList[i].SetActive(false);
+                if (weaponList[i] != null)
+                {
+                    weaponList[i].SetActive(false);
+                }
             }
         }
 
-        // weaponList is only filled when a PlayerEquipmentsManager exists; with selected weapons
-        // and none found this indexes null.
+        // weaponList is only filled when a PlayerEquipmentsManager exists; without one, or for a
+        // form that built nothing, no weapon is selected.
         for (int i = 0; i < weaponEquip.Length; i++)
         {
 
-            if (weaponEquip[i])
+            if (weaponEquip[i] && weaponList != null && weaponList[i] != null)
             {
                 selectedWeaponList.Add(weaponList[i]);
             }
@@ -74,7 +77,8 @@ public class EquipWeaponTest : MonoBehaviour
             SingletonBehaviour<PlayerEquipmentContainer>.Instance.activeGuns[i].GetComponent<BaseWeapon>().ReCalculateCurrentAmmo();
         }
 
-        SingletonBehaviour<PlayerEquipmentContainer>.Instance.activeItems = GetTestingItemList();
+        // Items that built nothing are left out.
+        SingletonBehaviour<PlayerEquipmentContainer>.Instance.activeItems = System.Array.FindAll(GetTestingItemList(), item => item != null);
     }
 
     GameObject[] GetTestingWeaponList()
@@ -112,7 +116,10 @@ public class EquipWeaponTest : MonoBehaviour
 
             SendMessage(string.Format("Build{0}", itemTestingForms[i].WeaponName), messageRef);
             // Items are all handed over inactive, whatever their IsActive flag.
-            messageRef.weaponResult.SetActive(false);
+            if (messageRef.weaponResult != null)
+            {
+                messageRef.weaponResult.SetActive(false);
+            }
             result[i] = messageRef.weaponResult;
         }
 

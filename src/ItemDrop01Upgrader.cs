@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The ammo boost percent is never copied into the info, so the info field stays 0.
+/// Ammo boost percent stays at base at every level.
 /// </summary>
 public class ItemDrop01Upgrader : BaseItemUpgrader<ItemDrop01Infor> {
 	public float baseAmmoIncreasingPercent = 0.5f;
@@ -13,6 +13,7 @@ public class ItemDrop01Upgrader : BaseItemUpgrader<ItemDrop01Infor> {
 	public override ItemDrop01Infor GetInfor (int level) {
 		ItemDrop01Infor t = new ItemDrop01Infor ();
 		t = GetUpgradeInfor (t, level);
+		t.ammoIncreasingPercent = baseAmmoIncreasingPercent;
 		return t;
 	}
 

@@ -234,7 +234,7 @@ public class PlayerController: AbstractFSMBehaviour, ITutLearner
 
     /// <summary>
     /// Signed angle between the touch direction and the pivot's up axis. The sign comes from the z
-    /// of the cross product with world up, so the two sides of the barrel get opposite signs.
+    /// of the cross product with the barrel, so the two sides of the barrel get opposite signs.
     /// </summary>
     private float GetToAheadGunAngle(Gesture gesture)
     {
@@ -242,7 +242,7 @@ public class PlayerController: AbstractFSMBehaviour, ITutLearner
         Vector3 gestureDir = gesturePosition - pivot.position;
         float angle = Vector2.Angle(gestureDir, pivot.up);
 
-        if (Vector3.Cross(gestureDir, Vector3.up).z < 0)
+        if (Vector3.Cross(gestureDir, pivot.up).z < 0)
         {
             angle = -angle;
         }
@@ -443,6 +443,7 @@ public class PlayerController: AbstractFSMBehaviour, ITutLearner
 
     private void HandleOnEnterUseGun()
     {
+        attackMode = ATTACK_MODE.GUN;
     }
 
     private void HandleOnEnterDyingState()
@@ -573,10 +574,12 @@ public class PlayerController: AbstractFSMBehaviour, ITutLearner
             case FACE_DIRECTION.LEFT:
                 {
                     animator.SetBool("isLeft", true);
+                    animator.SetBool("isRight", false);
                     break;
                 }
             case FACE_DIRECTION.RIGHT:
                 {
+                    animator.SetBool("isLeft", false);
                     animator.SetBool("isRight", true);
                     break;
                 }

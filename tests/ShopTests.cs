@@ -382,6 +382,20 @@ public class ShopTests : GameTest
         AssertNoExceptions();
     }
 
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void EquipWeaponTestHandsOverOnlyWhatItBuiltAlsoWithoutAnEquipmentsManager(bool manager)
+    {
+        ShopScene.Harness(new[] { Form("WeaponName", 0, true), Form("AK47", 0, true) }, new[] { Form("WeaponName", 0, true) });
+        if (!manager) Object.DestroyImmediate(Object.FindObjectOfType<PlayerEquipmentsManager>());
+        Engine.Step();
+        PlayerEquipmentContainer kit = PlayerEquipmentContainer.Instance;
+        Assert.Equal(manager ? new[] { "AK47" } : new string[0], kit.activeGuns.Select(gun => gun.GetComponent<BaseWeapon>().title));
+        Assert.Empty(kit.activeItems);
+        AssertNoExceptions();
+    }
+
     [Fact]
     public void AGunLevelGivesTheSameStatsStepByStepOrAtOnceAndCostsTheBaseTimesLevelPlusOne()
     {
@@ -399,6 +413,17 @@ public class ShopTests : GameTest
         BaseWeaponInfor stepped = gun.GetInfor(3);
         Assert.Equal(new object[] { atOnce.damage, atOnce.fireRate, atOnce.ammoInClip }, new object[] { stepped.damage, stepped.fireRate, stepped.ammoInClip });
         Assert.Equal(new[] { 400, 8 }, new[] { stepped.cost.gold, stepped.cost.ruby });
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void AnAmmoDropGivesItsConfiguredAmmoBoostAtItsLevel()
+    {
+        PlayerPrefs.SetInt("ITEM01_LEVEL", 2);
+        ItemDrop01Upgrader drop = new GameObject("ItemDrop01").AddComponent<ItemDrop01Upgrader>();
+        drop.displaySpritesList = new DisplaySprites[0];
+        Engine.Step();
+        Assert.Equal(0.5f, drop.GetCurrentInfor().ammoIncreasingPercent);
         AssertNoExceptions();
     }
 }

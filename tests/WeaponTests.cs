@@ -100,6 +100,25 @@ public class WeaponTests : GameTest
         AssertNoExceptions();
     }
 
+    [Fact]
+    public void InTheSecondControlModeATouchBesideTheTurnedBarrelLeavesItWhereItWas()
+    {
+        Play();
+        Player.controlMode = CONTROL_MODE.MODE2;
+        Transform pivot = Player.transform.Find("Pivot");
+        EasyTouch.TouchDown(OnScreen(new Vector3(0, -1)));
+        Engine.Steps(2);
+        EasyTouch.TouchMove(OnScreen(new Vector3(3, -1)));
+        Engine.Step();
+        Lift();
+        Assert.Equal(-45, Mathf.DeltaAngle(0, pivot.eulerAngles.z), 1);
+
+        EasyTouch.TouchDown(OnScreen(new Vector3(0.5f, -1)));
+        Engine.Steps(2);
+        Assert.Equal(-45, Mathf.DeltaAngle(0, pivot.eulerAngles.z), 1);
+        AssertNoExceptions();
+    }
+
     [Theory]
     [InlineData(WEAPON_TYPE.M4A1, 1)]
     [InlineData(WEAPON_TYPE.AK47, 3)]
@@ -146,16 +165,19 @@ public class WeaponTests : GameTest
         AssertNoExceptions();
     }
 
-    [Fact]
-    public void TheSawBladeSplitsOnItsFirstZombieIntoChildBladesThatSkipIt()
+    [Theory]
+    [InlineData(0, 3)]
+    [InlineData(2, 4)]
+    public void TheSawBladeSplitsOnItsFirstZombieIntoChildBladesThatSkipIt(int level, int blades)
     {
+        PlayerPrefs.SetInt("BLAKE_KEY", level);
         Play(new[] { WEAPON_TYPE.BLADE }, speed: 0.5f);
         ZombieNormal zombie = FirstZombie();
         ShootOnce();
         StepUntil(() => zombie.health < 1000);
-        Assert.Equal(3, Object.FindObjectsOfType<BulletSawBlade>().Length);
+        Assert.Equal(blades, Object.FindObjectsOfType<BulletSawBlade>().Length);
         Engine.Advance(1);
-        Assert.Equal(990, zombie.health);
+        Assert.Equal(1000 - Gun.damage, zombie.health);
         AssertNoExceptions();
     }
 
@@ -267,6 +289,8 @@ public class WeaponTests : GameTest
         Engine.Advance(0.2f);
         Assert.True(zombie.transform.position.y > y);
         StepUntil(() => charged == slot);
+        ShootOnce(3, -1);
+        Assert.False(Player.GetComponent<Animator>().GetBool("isThrowing"));
         AssertNoExceptions();
     }
 
