@@ -101,8 +101,9 @@ public class BaseEnemy : AbstractFSMBehaviour, IDamagable
     }
 
     /// <summary>
-    /// Resets the tint, the bar and the movement, and stops all coroutines, so a pooled instance
-    /// comes back without a leftover red tint, freeze timer or attack loop.
+    /// Resets the tint, the bar, the animator and the movement, and stops all coroutines, so a
+    /// pooled instance comes back without a leftover red tint, paused animator, freeze timer or
+    /// attack loop.
     /// </summary>
     protected virtual void OnDisable()
     {
@@ -111,6 +112,9 @@ public class BaseEnemy : AbstractFSMBehaviour, IDamagable
 
         if (spriteRenderer != null)
             spriteRenderer.color = Color.white;
+
+        if (animator != null)
+            animator.enabled = true;
 
         if (enemyMover != null)
             enemyMover.StopMoving(true);
@@ -561,7 +565,8 @@ public class BaseEnemy : AbstractFSMBehaviour, IDamagable
 
     /// <summary>
     /// The same toggle pauses and resumes the animator, so the two calls must stay paired. The
-    /// state is restored before the animator resumes.
+    /// state is restored before the animator resumes, unless the enemy left the freeze state
+    /// meanwhile (for example by Stop).
     /// </summary>
     protected virtual IEnumerator Freezing()
     {
@@ -570,7 +575,8 @@ public class BaseEnemy : AbstractFSMBehaviour, IDamagable
         SpawnFreezeIce();
         yield return new WaitForSeconds(freezeDuration);
         this.enemyMover.ResumeMoving();
-        this.SwitchState(lastState);
+        if (currentState == freezeState)
+            this.SwitchState(lastState);
         TogglePauseAnimation();
     }
 

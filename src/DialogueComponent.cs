@@ -10,7 +10,7 @@ public class DialogueComponent
 
     /// <summary>
     /// Hands its icons and speed to the shared DialogueSystem; the end handler removes itself, so
-    /// each call gets one end callback.
+    /// each call that starts a dialogue gets one end callback.
     /// </summary>
     public void ShowDialogue()
     {
@@ -19,9 +19,8 @@ public class DialogueComponent
 
         DialogueSystem.Instance.Icons = this.icons;
         DialogueSystem.Instance.DelayShowMessage = this.delayShowMessage;
-        DialogueSystem.Instance.StartDialogue(textFile);
-
-        DialogueSystem.Instance.Event_EndDialogue += On_EndDialogue;
+        if (DialogueSystem.Instance.StartDialogue(textFile))
+            DialogueSystem.Instance.Event_EndDialogue += On_EndDialogue;
     }
 
     private void On_EndDialogue()

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
 using TMPro;
-using System.Text.RegularExpressions;
 using UnityEngine.UI;
 using System;
 using DarkTonic.MasterAudio;
@@ -97,12 +96,14 @@ public class DialogueSystem : MonoBehaviour
         }
 	}
 
-	public void StartDialogue(TextAsset textFile)
+	/// <summary>
+	/// True when the dialogue started. A second start is ignored while a dialogue is running, and
+	/// a file that fails to load starts nothing; callers subscribe to the end event only on true.
+	/// </summary>
+	public bool StartDialogue(TextAsset textFile)
 	{
-		// A second start is ignored while a dialogue is running, but the caller still subscribes
-		// to the end event.
 		if (IsDialogueStarted)
-			return;
+			return false;
 
 		// Raw json from file
 		JsonData jsonData = MyLitJsonHelper.Intance.GetJsonDataFromTextAsset(textFile);
@@ -110,16 +111,17 @@ public class DialogueSystem : MonoBehaviour
 		if (jsonData == null)
 		{
 			Debug.LogError("Load Dialogue fail!");
-			return;
+			return false;
 		}
 
-		// Prepare json with unicode text
-		string strUnescape = Regex.Unescape(jsonData.ToJson());
+		// Json text; the mapper decodes its escapes (unicode, quotes, backslashes) itself
+		string strJson = jsonData.ToJson();
 
 		// Convert json to data
-		dialogueDatas = JsonMapper.ToObject<DialogueData[]>(strUnescape);
+		dialogueDatas = JsonMapper.ToObject<DialogueData[]>(strJson);
 
 		StartShowMessage();
+		return true;
 	}
 
 	private void StartShowMessage()
@@ -173,9 +175,9 @@ public class DialogueSystem : MonoBehaviour
 
 	private void OnPlayerTapScreen()
 	{
-		// The first tap in a running line shows the rest at once; a tap after the line is done
-		// shows the next line or ends the dialogue.
-		if (IsMessageRunning && IsSkip == false)
+		// Any tap in a running line shows the rest at once; a tap after the line is done shows
+		// the next line or ends the dialogue.
+		if (IsMessageRunning)
 		{
 			IsSkip = true;
 			return;
@@ -187,8 +189,6 @@ public class DialogueSystem : MonoBehaviour
 			return;
 		}
 
-		// Taps while typing is skipped but not done fall through and could start a second line in
-		// parallel.
 		StartCoroutine(IE_ShowMessage());
 	}
 

@@ -10,15 +10,14 @@ public class DialogueTrigger : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        // Only a collider tagged TopBound starts the dialogue, and each entry subscribes to the
-        // end event again.
+        // Only a collider tagged TopBound starts the dialogue, and only a dialogue that started
+        // subscribes to the end event.
         if (!other.CompareTag("TopBound")) return;
         DialogueSystem.Instance.Icons = this.icons;
         DialogueSystem.Instance.DelayShowMessage = this.delayShowMessage;
 
-        DialogueSystem.Instance.StartDialogue(textFile);
-
-        DialogueSystem.Instance.Event_EndDialogue += On_EndDialogue;
+        if (DialogueSystem.Instance.StartDialogue(textFile))
+            DialogueSystem.Instance.Event_EndDialogue += On_EndDialogue;
     }
 
     private void On_EndDialogue()

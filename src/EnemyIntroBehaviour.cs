@@ -22,12 +22,12 @@ public class EnemyIntroBehaviour : MonoBehaviour
         damRate.GetComponentInChildren<UnityEngine.UI.Image>().fillAmount = baseEnemy.damage / GameConfig.Instance.maxZombieDam;
         healthRate.GetComponentInChildren<UnityEngine.UI.Image>().fillAmount = baseEnemy.maxHealth / GameConfig.Instance.maxZombieHealth;
         speedRate.GetComponentInChildren<UnityEngine.UI.Image>().fillAmount = baseEnemy.speed / GameConfig.Instance.maxZombieSpeed;
-        // Clamped to 0 to length minus 1, so at least the last skull is hidden; skulls are hidden
-        // from that index on, never re-shown.
+        // Clamped to 0 to length minus 1, so at least the last skull is hidden; the skulls before
+        // that index are shown, the rest hidden.
         var validLevel = Mathf.Min(Mathf.Max(0, intro.level), skullRow.Length - 1);
-        for (int i = validLevel; i < skullRow.Length; i++)
+        for (int i = 0; i < skullRow.Length; i++)
         {
-            skullRow[i].SetActive(false);
+            skullRow[i].SetActive(i < validLevel);
         }
     }
 }

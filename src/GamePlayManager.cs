@@ -637,7 +637,7 @@ public class GamePlayManager : AbstractFSMBehaviour
 
     public void SpeedUp(bool isSpeedUp)
     {
-        Time.timeScale = Time.timeScale <= 1 ? 3 : 1;
+        Time.timeScale = isSpeedUp ? 3 : 1;
     }
 
     #endregion

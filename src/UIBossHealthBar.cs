@@ -20,6 +20,11 @@ public class UIBossHealthBar : MonoBehaviour
         EventManager.Instance.AddListener<OnBossHealthChange>(OnBossHealthChange);
 	}
 
+    private void OnDestroy()
+    {
+        EventManager.Instance.RemoveListener<OnBossHealthChange>(OnBossHealthChange);
+    }
+
     private void OnBossHealthChange(OnBossHealthChange parameters)
     {
         float maxHealth = parameters.maxHealth;

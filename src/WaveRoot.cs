@@ -122,9 +122,9 @@ public class WaveRoot : MonoBehaviour
         // evenly across every zombie of every wave.
         int totalGold = Mathf.RoundToInt(UnityEngine.Random.Range(totalGoldRange.x, totalGoldRange.y));
 
-        // Integer division truncates before rounding: 120 gold over 50 zombies gives 2 each, so up
-        // to totalZombie minus one gold is lost; zero zombies throws.
-        int goldPerZombie = Mathf.RoundToInt(totalGold / totalZombie);
+        // Rounded to the nearest gold: 120 gold over 50 zombies gives 2.4, so 2 each. A level
+        // without zombies has no one to pay.
+        int goldPerZombie = totalZombie > 0 ? Mathf.RoundToInt((float)totalGold / totalZombie) : 0;
 
         Debug.LogFormat("TotalZombie: {0} - TotalGold: {1} - GoldPerZombie: {2}", totalZombie, totalGold, goldPerZombie);
 
@@ -268,8 +268,8 @@ public class WaveRoot : MonoBehaviour
 	}
 
     /// <summary>
-    /// Assumes the boss wave is the last entry of zombieWaves; after a shuffle it sits in the
-    /// middle, and the next shuffle takes whatever wave is last.
+    /// The boss wave is the last entry of the designed waves; every shuffle takes it out, shuffles
+    /// the others and puts it back in the middle.
     /// </summary>
     private void ShuffleWaves()
     {
@@ -279,15 +279,15 @@ public class WaveRoot : MonoBehaviour
             return;
         }
 
-        // Remove last wave
-        var bossWave = zombieWaves[zombieWaves.Count - 1];
+        // Remove the boss wave, the last designed one
+        var bossWave = waves[waves.Length - 1].GetComponent<ZombieWave>();
         zombieWaves.Remove(bossWave);
 
         // Shuffle normal waves
         zombieWaves.Shuffle();
 
         // Insert boss wave to the middle
-        int middlePos = Mathf.CeilToInt(zombieWaves.Count / 2);
+        int middlePos = Mathf.CeilToInt(zombieWaves.Count / 2f);
         zombieWaves.Insert(middlePos, bossWave);
     }
 

@@ -25,6 +25,7 @@ public class ZombieGuard : BaseEnemy
     /// </summary>
     private IState prevLostShield;
     private bool isLostShield;
+    private IEnumerator coroutineLostShield;
 
     [Header("Sheild Effects")]
     public float durationLostSheildStun = 1f;
@@ -76,7 +77,8 @@ public class ZombieGuard : BaseEnemy
     private void OnEnterLostShield()
     {
         enemyMover.PauseMoving();
-        StartCoroutine(LostShield());
+        coroutineLostShield = LostShield();
+        StartCoroutine(coroutineLostShield);
         SpawnEffectLostSheild();
     }
 
@@ -89,8 +91,7 @@ public class ZombieGuard : BaseEnemy
     private void OnExitLostShield()
     {
         enemyMover.ResumeMoving();
-        // This makes a new enumerator rather than stopping the running one.
-        StopCoroutine(LostShield());
+        StopCoroutine(coroutineLostShield);
     }
 
     private IEnumerator LostShield()

@@ -137,7 +137,8 @@ public class ZombieWave : AbstractFSMBehaviour
 
     void OnExitWarningState()
     {
-       
+        // Stops ShowWarningMsg so a stopped wave never goes on to spawning.
+        StopAllCoroutines();
     }
 
     void OnEnterWarningState()
@@ -332,8 +333,12 @@ public class ZombieWave : AbstractFSMBehaviour
 
         ZombieCreatingNumber zombieNumber = subWave.zombieNumber;
 
+        // A subwave without paths has nowhere to spawn its zombies.
         if (initTrans.Length == 0)
-            yield return null;
+        {
+            subWave.IsSpawningFinished = true;
+            yield break;
+        }
 
         GameObject prefab = zombieNumber.zombiePrefab;
         int number = zombieNumber.zombieNumber;

@@ -249,7 +249,7 @@ public static class GamePlayScene
         return controller;
     }
 
-    static GameObject Waves(string name, int zombies, bool boss)
+    internal static GameObject Waves(string name, int zombies, bool boss)
     {
         using (Engine.PrefabScope())
         {

@@ -126,6 +126,16 @@ public class ZombieTests : GameTest
         }
     }
 
+    /// <summary>Waves on the path x = 0 (a sub-wave of each prefab and count per wave) with the boss spawner of the
+    /// GamePlay builder's boss level (the last wave is the boss wave); opened with boss set.</summary>
+    static GameObject BossWaves(params (GameObject zombie, int count)[][] waves)
+    {
+        GameObject root = Waves(1, new[] { 0f }, waves);
+        using (Engine.PrefabScope())
+            GamePlayScene.Waves("Boss", 0, true).GetComponentInChildren<AbstractBossSpawner>().transform.SetParent(root.transform);
+        return root;
+    }
+
     /// <summary>A zombie prefab: 100 health, walks 1 unit a second, hits for 10 every second.</summary>
     static T Zombie<T>(string name) where T : BaseEnemy
     {
@@ -244,7 +254,7 @@ public class ZombieTests : GameTest
         });
         Spawned(spawns, 4);
         Assert.Null(Dialog<WarningMenu>.Instance);
-        Assert.All(spawns, s => Assert.Equal(10, s.enemy.gold));
+        Assert.All(spawns, s => Assert.Equal(11, s.enemy.gold));
         Assert.All(spawns, s => Assert.Equal(200, s.enemy.health));
         Assert.Equal(new[] { -2f, -2f, 2f, 2f }, spawns.Select(s => s.enemy.transform.position.x).OrderBy(x => x));
 
@@ -357,6 +367,32 @@ public class ZombieTests : GameTest
         AssertNoExceptions();
     }
 
+    [Fact]
+    public void AZombieFrozenWhileBitingWhenThePlayerFallsStaysStoppedThroughTheReviveRewind()
+    {
+        PlayerPrefsManager.AddRubys(10);
+        List<EnemySpawn> spawns = Events<EnemySpawn>();
+        Play(() =>
+        {
+            ZombieNormal killer = Zombie<ZombieNormal>("Killer");
+            killer.damage = 100;
+            return Waves(1, new[] { 0f }, new[] { (Zombie<ZombieNormal>("Biter").gameObject, 1), (killer.gameObject, 1) });
+        });
+        Spawned(spawns, 2);
+        BaseEnemy biter = spawns[0].enemy, killer = spawns[1].enemy;
+        StepUntil(() => Player.Health < 100);
+        StepUntil(() => killer.transform.position.y < -1.9f);
+        CommonHelper.Instance.FreezeEnemys(Hits(biter), 0.5f);
+        StepUntil(() => Menu<ReviveMenu>.Instance != null);
+        List<string> triggers = biter.GetComponent<Animator>().TriggerHistory;
+        int triggered = triggers.Count;
+
+        Menu<ReviveMenu>.Instance.btnDiamond.onClick.Invoke();
+        StepUntil(() => Manager.IsPlaying());
+        Assert.Equal(triggered, triggers.Count);
+        AssertNoExceptions();
+    }
+
     // ---- special zombies ----
 
     [Fact]
@@ -415,10 +451,12 @@ public class ZombieTests : GameTest
         StepUntil(() => minion.transform.position.y < tank.transform.position.y - 1);
         Assert.Equal(2, Object.FindObjectsOfType<ZombieNormal>().Length);
 
+        CommonHelper.Instance.FreezeEnemys(Hits(minion), 5);
         Kill(minion);
         Assert.False(minion.gameObject.activeSelf);
         StepUntil(() => minion.gameObject.activeSelf);
         Assert.Equal(100, minion.health);
+        Assert.True(minion.GetComponent<Animator>().enabled);
         Assert.Equal(tank.transform.position, minion.transform.position);
         AssertNoExceptions();
     }
@@ -521,6 +559,48 @@ public class ZombieTests : GameTest
         AssertNoExceptions();
     }
 
+    [Fact]
+    public void ABossLevelWithoutZombiesEndsWhenTheBossDies()
+    {
+        GamePlayScene.Open(1, 1, 0, true, () => Object.FindObjectOfType<Boss01BloodDevilSpawner>().delaySpawning = 0);
+        Boss01BloodDevil boss = Spawned<Boss01BloodDevil>();
+        StepUntil(() => Manager.IsPlaying());
+        CommonHelper.Instance.DoDamageRaycastHit(Hits(boss)[0], boss.health);
+        StepUntil(() => Menu<VictoryMenu>.Instance != null);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void TheBossWaveComesInTheMiddleOfEveryRoundOfTheWaves()
+    {
+        List<EnemySpawn> spawns = Events<EnemySpawn>();
+        GamePlayScene.Open(boss: true, waves: () => BossWaves(new[] { (Zombie<ZombieNormal>("A").gameObject, 1) },
+            new[] { (Zombie<ZombieNormal>("B").gameObject, 1) }, new[] { (Zombie<ZombieNormal>("Boss wave").gameObject, 1) }));
+        for (int i = 0; i < 6; i++)
+        {
+            Spawned(spawns, i + 1);
+            Kill(spawns[i].enemy);
+        }
+        Assert.Equal(new[] { 1, 4 }, Enumerable.Range(0, 6).Where(i => spawns[i].enemy.name == "Boss wave(Clone)"));
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void TheBossDyingWhileAWaveWarnsEndsTheLevelWithoutThatWavesZombies()
+    {
+        List<EnemySpawn> spawns = Events<EnemySpawn>();
+        GamePlayScene.Open(boss: true, setUp: () => Object.FindObjectOfType<Boss01BloodDevilSpawner>().delaySpawning = 0,
+            waves: () => BossWaves(new[] { (Zombie<ZombieNormal>("A").gameObject, 1) }, new[] { (Zombie<ZombieNormal>("B").gameObject, 1) }));
+        Boss01BloodDevil boss = Spawned<Boss01BloodDevil>();
+        Spawned(spawns, 1);
+        Kill(spawns[0].enemy);
+        StepUntil(() => Dialog<WarningMenu>.Instance != null);
+        CommonHelper.Instance.DoDamageRaycastHit(Hits(boss)[0], boss.health);
+        StepUntil(() => Menu<VictoryMenu>.Instance != null);
+        Assert.Single(spawns);
+        AssertNoExceptions();
+    }
+
     // ---- enemy intro and story dialogue ----
 
     [Fact]
@@ -545,7 +625,7 @@ public class ZombieTests : GameTest
     }
 
     const string Lines = "[{\"name\": \"Sergeant\", \"message\": \"Hold the line!\", \"avatarId\": 1, \"avatarPosition\": 0}," +
-        " {\"name\": \"Private\", \"message\": \"Yes, sir.\", \"avatarId\": 0, \"avatarPosition\": 1}]";
+        " {\"name\": \"Private\", \"message\": \"Yes, \\\"sir\\\".\", \"avatarId\": 0, \"avatarPosition\": 1}]";
 
     [Fact]
     public void TheStoryDialogueTypesEachLineWithItsSpeakerATapCompletesItTheNextMovesOnAndTheLastGoesOnToTheIntro()
@@ -567,12 +647,13 @@ public class ZombieTests : GameTest
         Assert.NotEqual("Hold the line!", dialogue.textMessageRight.text);
 
         Tap();
+        Tap();
         StepUntil(() => dialogue.textMessageRight.text == "Hold the line!", 0.1f);
         Assert.True(dialogue.panelLeft.activeSelf);
         Tap();
         Assert.True(dialogue.panelRight.activeSelf);
         Assert.Equal("Private", dialogue.textNameRight.text);
-        StepUntil(() => dialogue.textMessageLeft.text == "Yes, sir.");
+        StepUntil(() => dialogue.textMessageLeft.text == "Yes, \"sir\".");
         Engine.Advance(0.1f);
         EnemyIntroManager intro = Object.FindObjectOfType<EnemyIntroManager>();
         Assert.False(intro.panel.activeSelf);
