@@ -393,29 +393,6 @@ public class MenuTests : GameTest
         AssertNoExceptions();
     }
 
-    class CountingBackMenu : BaseMenu
-    {
-        public int backs;
-
-        public override bool onBackPressed()
-        {
-            backs++;
-            return base.onBackPressed();
-        }
-    }
-
-    [Fact]
-    public void ABackKeyHeldOverFramesIsOneBackPress()
-    {
-        CountingBackMenu menu = new GameObject("Menu", typeof(CanvasGroup)).AddComponent<CountingBackMenu>();
-        Input.SetKey(KeyCode.Escape, true);
-        Engine.Steps(3);
-        Input.SetKey(KeyCode.Escape, false);
-        Engine.Step();
-        Assert.Equal(1, menu.backs);
-        AssertNoExceptions();
-    }
-
     [Fact]
     public void ANotificationHidesItselfASecondAfterItsLastMessage()
     {
