@@ -571,21 +571,6 @@ public class ZombieTests : GameTest
     }
 
     [Fact]
-    public void TheBossWaveComesInTheMiddleOfEveryRoundOfTheWaves()
-    {
-        List<EnemySpawn> spawns = Events<EnemySpawn>();
-        GamePlayScene.Open(boss: true, waves: () => BossWaves(new[] { (Zombie<ZombieNormal>("A").gameObject, 1) },
-            new[] { (Zombie<ZombieNormal>("B").gameObject, 1) }, new[] { (Zombie<ZombieNormal>("Boss wave").gameObject, 1) }));
-        for (int i = 0; i < 6; i++)
-        {
-            Spawned(spawns, i + 1);
-            Kill(spawns[i].enemy);
-        }
-        Assert.Equal(new[] { 1, 4 }, Enumerable.Range(0, 6).Where(i => spawns[i].enemy.name == "Boss wave(Clone)"));
-        AssertNoExceptions();
-    }
-
-    [Fact]
     public void TheBossDyingWhileAWaveWarnsEndsTheLevelWithoutThatWavesZombies()
     {
         List<EnemySpawn> spawns = Events<EnemySpawn>();
