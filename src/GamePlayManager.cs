@@ -13,7 +13,7 @@ public class GamePlayManager : AbstractFSMBehaviour
     private BaseState gameOverState;
     private BaseState winLevelState;
     private BaseState onRevivingState;
-    private BaseState onDialogSate;
+    private BaseState onDialogState;
     private BaseState onEnemyInforState;
 
     public Transform gunPosition;
@@ -105,7 +105,7 @@ public class GamePlayManager : AbstractFSMBehaviour
         gameOverState = new BaseState("game_over_state");
         winLevelState = new BaseState("win_level_state");
         onRevivingState = new BaseState("on_reviving_state");
-        onDialogSate = new BaseState("on_dialog_state");
+        onDialogState = new BaseState("on_dialog_state");
         onEnemyInforState = new BaseState("on_enemy_infor_state");
 
         loadingState.OnEnterState = HandleOnEnterLoadingState;
@@ -123,8 +123,8 @@ public class GamePlayManager : AbstractFSMBehaviour
 
         onRevivingState.OnEnterState = HandleOnEnterRevivingState;
 
-        onDialogSate.OnEnterState = HandleOnEnterDialogState;
-        onDialogSate.OnExitState = HandleOnExitDialogState;
+        onDialogState.OnEnterState = HandleOnEnterDialogState;
+        onDialogState.OnExitState = HandleOnExitDialogState;
 
         onEnemyInforState.OnEnterState = HandleOnEnterEnemyInforState;
         onEnemyInforState.OnExitState = HandleOnExitEnemyInforState;
@@ -416,7 +416,7 @@ public class GamePlayManager : AbstractFSMBehaviour
             //First visit *************************************************
             if (hasDialogIntro && dialogSystem != null)
             {
-                SwitchState(onDialogSate);
+                SwitchState(onDialogState);
             }
             else if (hasEnemyIntro && enemyIntro != null && enemyIntro.HasEnemyIntro(PlayerPrefsManager.GetSelectedStage(), PlayerPrefsManager.GetSelectedLevel()))
             {
