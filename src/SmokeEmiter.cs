@@ -14,8 +14,8 @@ public class SmokeEmiter : MonoBehaviour
             return;
         }
 
-        var smokeEmitter = SpawnerManager.Instance.Instantiate(smokePrefab);
-        smokeEmitter.transform.position = gameObject.transform.position;
-        particleSmoke = smokeEmitter.GetComponent<ParticleSystem>();
+        var smokeObject = SpawnerManager.Instance.Instantiate(smokePrefab);
+        smokeObject.transform.position = gameObject.transform.position;
+        particleSmoke = smokeObject.GetComponent<ParticleSystem>();
     }
 }

@@ -68,8 +68,8 @@ public class SpawnerManager : MonoBehaviour
         // Creates the pool only once; while pooler is non-null, later calls keep the existing one.
         if (pooler != null) return;
 
-		GameObject getGM = Object.Instantiate<GameObject>(ObjectPoolMain);
-		pooler = getGM.GetComponent<ObjectPool>();
+		GameObject poolObject = Object.Instantiate<GameObject>(ObjectPoolMain);
+		pooler = poolObject.GetComponent<ObjectPool>();
 	}
 		
 	public GameObject Instantiate(GameObject prefab)

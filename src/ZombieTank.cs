@@ -82,11 +82,11 @@ public class ZombieTank : BaseEnemy
 
     private void SpawnChildTank()
     {
-        GameObject summonEffect = SpawnerManager.Instance.Instantiate(summonZombiePrefab);
-        summonEffect.transform.position = gameObject.transform.position;
-        summonEffect.GetComponent<WaypointsEnemyMover>().waypoints = GetCurrentWaypoints();
-        summonEffect.GetComponent<BaseEnemy>().ActiveEnemy();
-        GlobalEventsTrigger.OnZombieSpawnTrigger(summonEffect.GetComponent<BaseEnemy>());
+        GameObject summonZombie = SpawnerManager.Instance.Instantiate(summonZombiePrefab);
+        summonZombie.transform.position = gameObject.transform.position;
+        summonZombie.GetComponent<WaypointsEnemyMover>().waypoints = GetCurrentWaypoints();
+        summonZombie.GetComponent<BaseEnemy>().ActiveEnemy();
+        GlobalEventsTrigger.OnZombieSpawnTrigger(summonZombie.GetComponent<BaseEnemy>());
     }
 
     /// <summary>
