@@ -38,7 +38,7 @@ public class SubWave
     {
         get
         {
-            float zombiePerPath = (float)zombieNumber.zombieNumber / (float)InitPaths.Length;
+            float zombiePerPath = (float)zombieNumber.zombieNumber / InitPaths.Length;
             int numLoop = (int)Mathf.Ceil(zombiePerPath);
             if (numLoop <= 0)
                 return 0;
