@@ -40,11 +40,9 @@ public class RewardScoreFloatUI : MonoBehaviour
         {
             return;
         }
-        var elapsedTime = timer;
-        var totalTime = animationDuration;
         // Speed eases linearly from floatSpeed to zero, e.g. with 3 and 1s, half a second in it
         // moves at 1.5.
-        var tempFloatSpeed = Mathf.Lerp(floatSpeed, 0f, elapsedTime / totalTime);
+        var tempFloatSpeed = Mathf.Lerp(floatSpeed, 0f, timer / animationDuration);
         var velocity = originVelocity * tempFloatSpeed;
         rgBody.velocity = velocity;
         timer += Time.deltaTime;

@@ -74,20 +74,17 @@ public class SpawnerManager : MonoBehaviour
 		
 	public GameObject Instantiate(GameObject prefab)
 	{
-		GameObject gameObj = Pooler.Spawn(prefab);
-		return gameObj;
+		return Pooler.Spawn(prefab);
 	}
 
 	public GameObject Instantiate(GameObject prefab, Transform parent, Vector3 position)
 	{
-		GameObject gameObj = Pooler.Spawn(prefab, parent, position);
-		return gameObj;
+		return Pooler.Spawn(prefab, parent, position);
 	}
 
 	public GameObject Instantiate(GameObject prefab,  Vector3 position, Quaternion rotation)
 	{
-		GameObject gameObj = Pooler.Spawn(prefab, position, rotation);
-		return gameObj;
+		return Pooler.Spawn(prefab, position, rotation);
 	}
 	
 	public void Destroy(GameObject gameObj)

@@ -40,9 +40,7 @@ public class WaveRoot : MonoBehaviour
     {
         get
         {
-            bool isHasBoss = transform.GetComponentInChildren<AbstractBossSpawner>() != null;
-
-            return isHasBoss;
+            return transform.GetComponentInChildren<AbstractBossSpawner>() != null;
         }
     }
 

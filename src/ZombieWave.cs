@@ -386,8 +386,7 @@ public class ZombieWave : AbstractFSMBehaviour
 
 		if (prefab.GetComponent<ZombieMultiSkins>())
 		{
-			GameObject skinPrefab = prefab.GetComponent<ZombieMultiSkins>().GetRandomZombiePrefab();
-			prefab = skinPrefab;
+			prefab = prefab.GetComponent<ZombieMultiSkins>().GetRandomZombiePrefab();
 		}
         GameObject zombieObj = Instantiate(prefab,
                                          initPaths[pathIndex].transform.position,
