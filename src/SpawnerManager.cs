@@ -68,26 +68,23 @@ public class SpawnerManager : MonoBehaviour
         // Creates the pool only once; while pooler is non-null, later calls keep the existing one.
         if (pooler != null) return;
 
-		GameObject getGM = Object.Instantiate<GameObject>(ObjectPoolMain);
-		pooler = getGM.GetComponent<ObjectPool>();
+		GameObject poolObject = Object.Instantiate<GameObject>(ObjectPoolMain);
+		pooler = poolObject.GetComponent<ObjectPool>();
 	}
 		
 	public GameObject Instantiate(GameObject prefab)
 	{
-		GameObject gameObj = Pooler.Spawn(prefab);
-		return gameObj;
+		return Pooler.Spawn(prefab);
 	}
 
 	public GameObject Instantiate(GameObject prefab, Transform parent, Vector3 position)
 	{
-		GameObject gameObj = Pooler.Spawn(prefab, parent, position);
-		return gameObj;
+		return Pooler.Spawn(prefab, parent, position);
 	}
 
 	public GameObject Instantiate(GameObject prefab,  Vector3 position, Quaternion rotation)
 	{
-		GameObject gameObj = Pooler.Spawn(prefab, position, rotation);
-		return gameObj;
+		return Pooler.Spawn(prefab, position, rotation);
 	}
 	
 	public void Destroy(GameObject gameObj)
