@@ -56,7 +56,7 @@ public class AmmunitionBeltBar : MonoBehaviour
             return;
         }
         // For a clip of 30 with 12 rounds left, the progress is 0.4.
-        progress = (float)weapon.currentAmmoInClip / (float)weapon.ammoInClip;
+        progress = (float)weapon.currentAmmoInClip / weapon.ammoInClip;
         if (weapon is Weapon_M4A1)
         {
             ShowProgress(progress);
