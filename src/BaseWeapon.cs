@@ -148,11 +148,11 @@ public class BaseWeapon : AbstractFSMBehaviour
         {
             StopCoroutine(reloading);
             //Update ammo = 0
-            AmmunitionBeltBar ammonBar = FindObjectOfType<AmmunitionBeltBar>();
+            AmmunitionBeltBar ammoBar = FindObjectOfType<AmmunitionBeltBar>();
 
-            if (ammonBar != null)
+            if (ammoBar != null)
             {
-                ammonBar.ShowReloadingProgress(this, 0, this.RestClip);
+                ammoBar.ShowReloadingProgress(this, 0, this.RestClip);
             }
         }
     }
@@ -175,7 +175,7 @@ public class BaseWeapon : AbstractFSMBehaviour
             StartCoroutine(StartShowNotificationMenu(reloadingText, intervalReloading));
         }
 
-        AmmunitionBeltBar ammonBar = FindObjectOfType<AmmunitionBeltBar>();
+        AmmunitionBeltBar ammoBar = FindObjectOfType<AmmunitionBeltBar>();
 
         // The wait is split into 20 steps to drive the progress bar: 1 second gives 0.05 second
         // steps. A zero interval skips the loop and refills at once.
@@ -187,9 +187,9 @@ public class BaseWeapon : AbstractFSMBehaviour
         {
             reloadedTime += step;
 
-            if (ammonBar != null)
+            if (ammoBar != null)
             {
-                ammonBar.ShowReloadingProgress(this, reloadedTime / this.intervalReloading, this.RestClip);
+                ammoBar.ShowReloadingProgress(this, reloadedTime / this.intervalReloading, this.RestClip);
             }
 
             yield return new WaitForSeconds(step);

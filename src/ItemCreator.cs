@@ -47,9 +47,9 @@ class ItemCreator
         }
 
         GameObject go = SpawnerManager.Instance.Instantiate(itemPrefab);
-        BaseGrenade grenage = go.GetComponent<BaseGrenade>();
+        BaseGrenade grenade = go.GetComponent<BaseGrenade>();
         
-        if (grenage!= null && itemUpgrader != null)
+        if (grenade!= null && itemUpgrader != null)
         {
             BaseItemInfor infor = GetItemInfor(level);
 
@@ -58,13 +58,13 @@ class ItemCreator
                 return go;
             }
 
-            grenage.title = infor.title;
-            grenage.damage = infor.damage;
+            grenade.title = infor.title;
+            grenade.damage = infor.damage;
             // The stat duration and fireRate map to the grenade's affectDuration and affectRate.
-            grenage.affectDuration = infor.duration;
-            grenage.affectRate = infor.fireRate;
-            grenage.radius = infor.radius;
-            grenage.delay = infor.delay;
+            grenade.affectDuration = infor.duration;
+            grenade.affectRate = infor.fireRate;
+            grenade.radius = infor.radius;
+            grenade.delay = infor.delay;
         }
         return go;
     }

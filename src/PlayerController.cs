@@ -496,13 +496,13 @@ public class PlayerController: AbstractFSMBehaviour, ITutLearner
         {
             // Clones the hidden template and activates the copy, which then flies from the player
             // toward the touch point.
-            GameObject itemInstant = Instantiate(activeItem);
-            itemInstant.SetActive(true);
+            GameObject itemInstance = Instantiate(activeItem);
+            itemInstance.SetActive(true);
 
-            itemInstant.transform.position = transform.position;
-            BaseGrenade grenade = itemInstant.GetComponent<BaseGrenade>();
+            itemInstance.transform.position = transform.position;
+            BaseGrenade grenade = itemInstance.GetComponent<BaseGrenade>();
 
-            NormalGrenadeMover mover = itemInstant.GetComponent<NormalGrenadeMover>();
+            NormalGrenadeMover mover = itemInstance.GetComponent<NormalGrenadeMover>();
             mover.ToPosition = gesturePosition;
 
             grenade.Active();         

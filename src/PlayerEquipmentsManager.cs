@@ -20,7 +20,7 @@ public class PlayerEquipmentsManager : MonoBehaviour
     AK47Upgrader ak47Upgrader;
     MiniGunUpgrader miniGunUpgrader;
     ChainsawUpgrader chainSawUpgrader;
-    ShotGunUpgrader shotGunUprader;
+    ShotGunUpgrader shotGunUpgrader;
     BladeGunUpgrader bladeGunUpgrader;
     RocketLaucherUpgrader rocketLaucherUpgrader;
     FlameGunUpgrader flameGunUpgrader;
@@ -88,7 +88,7 @@ public class PlayerEquipmentsManager : MonoBehaviour
         miniGunUpgrader = FindObjectOfType<MiniGunUpgrader>();
         chainSawUpgrader = FindObjectOfType<ChainsawUpgrader>();
         bladeGunUpgrader = FindObjectOfType<BladeGunUpgrader>();
-        shotGunUprader = FindObjectOfType<ShotGunUpgrader>();
+        shotGunUpgrader = FindObjectOfType<ShotGunUpgrader>();
         rocketLaucherUpgrader = FindObjectOfType<RocketLaucherUpgrader>();
         flameGunUpgrader = FindObjectOfType<FlameGunUpgrader>();
         fireGrenadeUpgrader = FindObjectOfType<FireGrenadeUpgrader>();
@@ -101,7 +101,7 @@ public class PlayerEquipmentsManager : MonoBehaviour
         weaponCreatorList.Add(new WeaponCreator(m4a1Prefab, m4a1Upgrader));
         weaponCreatorList.Add(new WeaponCreator(ak47Prefab, ak47Upgrader));
         weaponCreatorList.Add(new WeaponCreator(chainSawPrefab, chainSawUpgrader));
-        weaponCreatorList.Add(new WeaponCreator(shotGunPrefab, shotGunUprader));
+        weaponCreatorList.Add(new WeaponCreator(shotGunPrefab, shotGunUpgrader));
         weaponCreatorList.Add(new WeaponCreator(miniGunPrefab, miniGunUpgrader));
         weaponCreatorList.Add(new WeaponCreator(rocketLaucherPrefab, rocketLaucherUpgrader));
         weaponCreatorList.Add(new WeaponCreator(flameGunPrefab, flameGunUpgrader));
@@ -357,7 +357,7 @@ public class PlayerEquipmentsManager : MonoBehaviour
 
         GameObject go = SpawnerManager.Instance.Instantiate(shotGunPrefab);
         var w = go.GetComponent<Weapon_ShootGun>();
-        var infor = level < 0 ? shotGunUprader.GetCurrentInfor() : shotGunUprader.GetInfor(level);
+        var infor = level < 0 ? shotGunUpgrader.GetCurrentInfor() : shotGunUpgrader.GetInfor(level);
         w.title = infor.title;
         w.damage = infor.damage;
         w.fireRate = infor.fireRate;
