@@ -42,7 +42,7 @@ public class Weapon_FlameThrower : BaseWeapon
         // On the first firing the flame is only spawned, and spawning activates it.
         if (bulletFlameThrower == null)
         {
-            SpawnChainsawBullet();
+            SpawnFlameBullet();
             return;
         }
         else
@@ -71,7 +71,7 @@ public class Weapon_FlameThrower : BaseWeapon
     /// Spawns the flame, parented to the weapon. weaponParent is set before SetAttributes and
     /// Active run.
     /// </summary>
-    void SpawnChainsawBullet()
+    void SpawnFlameBullet()
     {
         GameObject bullet = SpawnerManager.Instance.Instantiate(bulletPrefab);
         bullet.transform.parent = gameObject.transform;
