@@ -10,7 +10,7 @@ public class AK47Upgrader : BaseWeaponUpgrader<BaseWeaponInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "AK47_LEVEL";
-		this.unlocKey = "AK47_UNLOCK";
+		this.unlockKey = "AK47_UNLOCK";
 	}
 
 	public override BaseWeaponInfor GetInfor (int level) {

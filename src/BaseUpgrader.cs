@@ -12,7 +12,7 @@ public abstract class BaseUpgrader<T> : MonoBehaviour where T : BaseInfor {
 	/// Keys must differ between upgraders or they overwrite each other's saved state.
 	/// </summary>
 	protected string levelKey; // upper and lower but same fundamental
-	protected string unlocKey;
+	protected string unlockKey;
 
 	[Header("Display Sprites")]
 	public DisplaySprites[] displaySpritesList;
@@ -55,11 +55,11 @@ public abstract class BaseUpgrader<T> : MonoBehaviour where T : BaseInfor {
 	public virtual void Load() {		
 		currentLevel = PlayerPrefsManager.GetInt (levelKey, 0);
 		// Stored as 1 for unlocked; any other value or a missing key reads as locked.
-		isUnlock = PlayerPrefsManager.GetInt (unlocKey, 0) == 1 ? true : false;
+		isUnlock = PlayerPrefsManager.GetInt (unlockKey, 0) == 1 ? true : false;
 	}
 
 	public virtual void SaveUnlockState() {
-		PlayerPrefsManager.SetInt (unlocKey, isUnlock ? 1 : 0);
+		PlayerPrefsManager.SetInt (unlockKey, isUnlock ? 1 : 0);
 	}
 
 	//========================== upgrade ===========================

@@ -42,6 +42,6 @@ public class BladeGunUpgrader : BaseWeaponUpgrader<BaseWeaponInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "BLAKE_KEY";
-		this.unlocKey = "BLADE_UNLOCK";
+		this.unlockKey = "BLADE_UNLOCK";
 	}
 }

@@ -26,6 +26,6 @@ public class ChainsawUpgrader : BaseWeaponUpgrader<BaseWeaponInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "CHAINSAW_LEVEL";
-		this.unlocKey = "CHAINSAW_UNLOCK";
+		this.unlockKey = "CHAINSAW_UNLOCK";
 	}
 }

@@ -21,6 +21,6 @@ public class FireGrenadeUpgrader : BaseItemUpgrader<BaseItemInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "FIRE_GRE_LEVEL";
-		this.unlocKey = "FIRE_GRE_UNLOCK";
+		this.unlockKey = "FIRE_GRE_UNLOCK";
 	}
 }

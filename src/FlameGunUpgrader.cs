@@ -10,7 +10,7 @@ public class FlameGunUpgrader : BaseWeaponUpgrader<BaseWeaponInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "FLAME_LEVEL";
-		this.unlocKey = "FLAME_UNLOCK";
+		this.unlockKey = "FLAME_UNLOCK";
 	}
 
 	public override BaseWeaponInfor GetInfor (int level) {

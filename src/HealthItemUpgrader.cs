@@ -16,6 +16,6 @@ public class HealthItemUpgrader : BaseItemUpgrader<HealthItemInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "HEALTH_LEVEL";
-		this.unlocKey = "HEALTH_UNLOCK";
+		this.unlockKey = "HEALTH_UNLOCK";
 	}
 }

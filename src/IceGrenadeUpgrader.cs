@@ -16,6 +16,6 @@ public class IceGrenadeUpgrader : BaseItemUpgrader<BaseItemInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "ICE_GRE_LEVEL";
-		this.unlocKey = "ICE_GRE_UNLOCK";
+		this.unlockKey = "ICE_GRE_UNLOCK";
 	}
 }

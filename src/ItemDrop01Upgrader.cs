@@ -19,6 +19,6 @@ public class ItemDrop01Upgrader : BaseItemUpgrader<ItemDrop01Infor> {
 
 	protected override void InitKeys () {
 		levelKey = "ITEM01_LEVEL";
-		unlocKey = "ITEM01_UNLOCK";
+		unlockKey = "ITEM01_UNLOCK";
 	}
 }

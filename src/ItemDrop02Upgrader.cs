@@ -19,6 +19,6 @@ public class ItemDrop02Upgrader : BaseItemUpgrader<ItemDrop02Infor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "ITEM02_LEVEL";
-		this.unlocKey = "ITEM02_UNLOCK";
+		this.unlockKey = "ITEM02_UNLOCK";
 	}
 }

@@ -10,7 +10,7 @@ public class M4A1Upgrader : BaseWeaponUpgrader<BaseWeaponInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "M4A1_LEVEL";
-		this.unlocKey = "M4A1_UNLOCK";
+		this.unlockKey = "M4A1_UNLOCK";
 	}
 
 	public override BaseWeaponInfor GetInfor (int level) {

@@ -16,6 +16,6 @@ public class MeteorItemUpgrader : BaseItemUpgrader<MeteorItemInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "METEO_LEVEL";
-		this.unlocKey = "METEO_UNLOCK";
+		this.unlockKey = "METEO_UNLOCK";
 	}
 }

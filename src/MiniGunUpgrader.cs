@@ -20,6 +20,6 @@ public class MiniGunUpgrader : BaseWeaponUpgrader<BaseWeaponInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "MINIGUN_LEVEL";
-		this.unlocKey = "MINI_UNLOCK";
+		this.unlockKey = "MINI_UNLOCK";
 	}
 }

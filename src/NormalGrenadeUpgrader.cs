@@ -13,6 +13,6 @@ public class NormalGrenadeUpgrader : BaseItemUpgrader<BaseItemInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "NOR_GRE_LEVEL";
-		this.unlocKey = "NOR_GRE_UNLOCK";
+		this.unlockKey = "NOR_GRE_UNLOCK";
 	}
 }

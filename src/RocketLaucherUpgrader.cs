@@ -20,6 +20,6 @@ public class RocketLaucherUpgrader : BaseWeaponUpgrader<BaseWeaponInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "ROCKET_LEVEL";
-		this.unlocKey = "ROCKET_UNLOCK";
+		this.unlockKey = "ROCKET_UNLOCK";
 	}
 }

@@ -21,6 +21,6 @@ public class ShotGunUpgrader : BaseWeaponUpgrader<BaseWeaponInfor> {
 
 	protected override void InitKeys () {
 		this.levelKey = "SHOTGUN_LEVEL";
-		this.unlocKey = "SHOTGUN_UNLOCK";
+		this.unlockKey = "SHOTGUN_UNLOCK";
 	}
 }
