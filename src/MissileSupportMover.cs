@@ -51,8 +51,7 @@ public class MissileSupportMover : AbstractGrenadeMover
         // Duration is the Manhattan distance to ToPosition, not to the argument, times 100 divided
         // by speed. From (0,0) to (3,4) at speed 350: 7 × 100 / 350 = 2 s. Speed must be above 0.
         float m_Distance = HA_SpaceHelper.Instance.GetDistanceMahattan(transform.gameObject.transform.position, toPosition) * 100; ;
-        float duration = m_Distance / speed;
-        return duration;
+        return m_Distance / speed;
     }
 
     public override void StopMoving()

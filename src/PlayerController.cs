@@ -802,8 +802,7 @@ public class PlayerController: AbstractFSMBehaviour, ITutLearner
     private float GetCurrentHealthPercentage(float currentHealth, float maxHealth)
     {
         // Result is between 0 and 100. A maxHealth of zero would give infinity or NaN.
-        float result = currentHealth / maxHealth * 100;
-        return result;
+        return currentHealth / maxHealth * 100;
     }
 
     private void ChangeBarie(PlayerBarieType type)
