@@ -30,13 +30,13 @@ public class GlobalEventsTrigger
     }
     public static void OnSwitchGunTrigger(BaseWeapon newWeapon)
     {
-        Event_WeaponSwitching ew = new Event_WeaponSwitching { weapon = newWeapon };
-        EventManager.Instance.TriggerEvent(ew);
+        Event_WeaponSwitching switchingEvent = new Event_WeaponSwitching { weapon = newWeapon };
+        EventManager.Instance.TriggerEvent(switchingEvent);
     }
     public static void OnWeaponReloadedTrigger(BaseWeapon w)
     {
-        Event_WeaponReloaded ewr = new Event_WeaponReloaded { weapon = w };
-        EventManager.Instance.TriggerEvent(ewr);
+        Event_WeaponReloaded reloadedEvent = new Event_WeaponReloaded { weapon = w };
+        EventManager.Instance.TriggerEvent(reloadedEvent);
     }
     public static void OnSoundVolumeChangedTrigger(float currentVolume)
     {
@@ -59,9 +59,9 @@ public class GlobalEventsTrigger
         OnBossHealthChange eventBH = new OnBossHealthChange { maxHealth = maxHealth , currentHeath = currentHealth };
         EventManager.Instance.TriggerEvent(eventBH);
     }
-    public static void TriggerEventGrenadeFullCharged(InGameItemSlot itemSlotw)
+    public static void TriggerEventGrenadeFullCharged(InGameItemSlot itemSlot)
     {
-        OnGrenadeFullCharged itemSlotCharged = new OnGrenadeFullCharged { itemSlot = itemSlotw };
+        OnGrenadeFullCharged itemSlotCharged = new OnGrenadeFullCharged { itemSlot = itemSlot };
         EventManager.Instance.TriggerEvent(itemSlotCharged);
     }
     public static void TriggerOnMenuOpened(Menu menuOpened)

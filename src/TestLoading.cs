@@ -25,8 +25,8 @@ public class TestLoading:MonoBehaviour
 	/// </summary>
 	IEnumerator LoadingGUI() {
 		while (true) {
-			foreach (RotateGameObject rgo in loadingSprites) {
-				rgo.RotateManually(fixedDeltatime);
+			foreach (RotateGameObject loadingSprite in loadingSprites) {
+				loadingSprite.RotateManually(fixedDeltatime);
 			}
 			yield return new WaitForSeconds(fixedDeltatime);
 		}
