@@ -284,13 +284,13 @@ public class AdmobAds : AdsNetwork {
         print("Admob ad rewarded=" + currentAdPlacement);
         isRewarded = true;
         if (onAdFinished != null) {
-            AdEndedEventArgs failEvent = new AdEndedEventArgs {
+            AdEndedEventArgs finishEvent = new AdEndedEventArgs {
                 IsCompletedView = true,
                 IsFailedToLoad = false,
                 TimeWatched = 0,
                 WasCallToActionClicked = false
             };
-            onAdFinished(currentAdPlacement, failEvent);
+            onAdFinished(currentAdPlacement, finishEvent);
         }
     }
 
@@ -301,13 +301,13 @@ public class AdmobAds : AdsNetwork {
     private void HandleInterstitialClosed(object sender, EventArgs args) {
         print("Admob interstitial ad closed=" + currentAdPlacement);
         if (onAdFinished != null) {
-            AdEndedEventArgs failEvent = new AdEndedEventArgs {
+            AdEndedEventArgs finishEvent = new AdEndedEventArgs {
                 IsCompletedView = true,
                 IsFailedToLoad = false,
                 TimeWatched = 0,
                 WasCallToActionClicked = false
             };
-            onAdFinished(currentAdPlacement, failEvent);
+            onAdFinished(currentAdPlacement, finishEvent);
         }
     }
 }
