@@ -8,7 +8,6 @@ public class TimeUtilities
     /// </summary>
     public static float GetTotalSeconds2017()
     {
-        int _time = (int)DateTime.Now.Subtract(new DateTime(2017, 9, 1)).TotalSeconds;
-        return _time;
+        return (int)DateTime.Now.Subtract(new DateTime(2017, 9, 1)).TotalSeconds;
     }
 }
