@@ -351,7 +351,7 @@ public class EquipMenu : Menu<EquipMenu>
         BaseItemInfor upgradedItemInfor = null;
         // The bar fraction is level / (maxLevel - 1), so level 2 with maxLevel 5 gives 0.5. An
         // unlocked item at level 0 shows 0.1 so its bar is not empty.
-        float weaponLevel = (float)itemInfor.level / ((float)itemInfor.maxLevel - 1.0f);
+        float weaponLevel = (float)itemInfor.level / (itemInfor.maxLevel - 1.0f);
         if (!itemInfor.isUnlock)
         {
             dialogTitle = "UNLOCK";
@@ -540,7 +540,7 @@ public class EquipMenu : Menu<EquipMenu>
         BaseWeaponInfor upgradedWeaponInfor = null;
         // Same bar rule as items: level / (maxLevel - 1), with 0.1 shown for an unlocked weapon at
         // level 0.
-        float weaponLevel = (float)weaponInfor.level / ((float)weaponInfor.maxLevel - 1.0f);
+        float weaponLevel = (float)weaponInfor.level / (weaponInfor.maxLevel - 1.0f);
         if (!weaponInfor.isUnlock)
         {
             dialogTitle = "UNLOCK";
@@ -572,8 +572,8 @@ public class EquipMenu : Menu<EquipMenu>
             .SetNewPowerLevel1(upgradedWeaponInfor == null ? weaponInfor.damage / GameConfig.Instance.maxWeaponDamage : upgradedWeaponInfor.damage / GameConfig.Instance.maxWeaponDamage)
             .SetOldPowerLevel2(upgradedWeaponInfor == null ? 0.0f : weaponInfor.fireRate == 0.0f ? 0.0f : GameConfig.Instance.minWeaponFireRate / weaponInfor.fireRate)
             .SetNewPowerLevel2(upgradedWeaponInfor == null ? weaponInfor.fireRate == 0.0f ? 0.0f : GameConfig.Instance.minWeaponFireRate / weaponInfor.fireRate : upgradedWeaponInfor.fireRate == 0.0f ? 0.0f : GameConfig.Instance.minWeaponFireRate / upgradedWeaponInfor.fireRate)
-            .SetOldPowerLevel3(upgradedWeaponInfor == null ? 0.0f : (float)weaponInfor.ammoInClip / (float)GameConfig.Instance.maxWeaponBackpackAmmo)
-            .SetNewPowerLevel3(upgradedWeaponInfor == null ? (float)weaponInfor.ammoInClip / (float)GameConfig.Instance.maxWeaponBackpackAmmo : (float)upgradedWeaponInfor.ammoInClip / (float)GameConfig.Instance.maxWeaponBackpackAmmo)
+            .SetOldPowerLevel3(upgradedWeaponInfor == null ? 0.0f : (float)weaponInfor.ammoInClip / GameConfig.Instance.maxWeaponBackpackAmmo)
+            .SetNewPowerLevel3(upgradedWeaponInfor == null ? (float)weaponInfor.ammoInClip / GameConfig.Instance.maxWeaponBackpackAmmo : (float)upgradedWeaponInfor.ammoInClip / GameConfig.Instance.maxWeaponBackpackAmmo)
             .SetCostInGold(cost.gold <= 0 ? string.Empty : cost.gold.ToString("N0"))
             .SetCostInRuby(cost.ruby <= 0 ? string.Empty : cost.ruby.ToString("N0"))
             .SetOnPositiveButtonClick(() => UpgradeWeapon(position, weaponInfor));

@@ -39,7 +39,7 @@ public class ListShopItemController : MonoBehaviour
 				(item as ListWeaponItem).SetUnlock(info.isUnlock);
 			}
 		}
-		(item as ListWeaponItem).SetStarLevel(info.level == 1 ? 0.1f : (float)(info.level - 1) / (float)(info.maxLevel - 1));
+		(item as ListWeaponItem).SetStarLevel(info.level == 1 ? 0.1f : (float)(info.level - 1) / (info.maxLevel - 1));
 	}
 
 	private void HandleOnItemSelectedHandler(AddComponent.ListItemBase item)

@@ -35,7 +35,7 @@ public class ListShopWeaponController : MonoBehaviour
 				(item as ListWeaponItem).SetUnlock(info.isUnlock);
 			}
 		}
-		(item as ListWeaponItem).SetStarLevel(info.level == 1 ? 0.1f : (float)(info.level - 1) / (float)(info.maxLevel - 1));
+		(item as ListWeaponItem).SetStarLevel(info.level == 1 ? 0.1f : (float)(info.level - 1) / (info.maxLevel - 1));
 		// The row at index 1 is kept in ak47Object for outside code, and is refreshed each time
 		// that row loads.
 		if (item.Index == 1) 

@@ -104,7 +104,7 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 		}
 
 		// Tinh current level
-		float currentLevel = (float)itemInfor.level / (float)(itemInfor.maxLevel - 1);
+		float currentLevel = (float)itemInfor.level / (itemInfor.maxLevel - 1);
 		if (itemInfor.level == 0) {
 			currentLevel = 0.1f;
 		}
@@ -230,7 +230,7 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 		}
 
 		// Tinh current level
-		float currentLevel = (float)weaponInfor.level / (float)(weaponInfor.maxLevel - 1);
+		float currentLevel = (float)weaponInfor.level / (weaponInfor.maxLevel - 1);
 		if (weaponInfor.level == 0) {
 			currentLevel = 0.1f;
 		}

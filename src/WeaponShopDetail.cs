@@ -133,9 +133,9 @@ public class WeaponShopDetail : MonoBehaviour
 
 		if (ammoLevel != null)
 		{
-			// Ammo per clip is shown as a share of the maximum backpack ammo. The float casts
-			// avoid integer division, which would give 0 for any value below the maximum.
-			ammoLevel.fillAmount = (float)weaponInfor.ammoInClip / (float)GameConfig.Instance.maxWeaponBackpackAmmo;
+			// Ammo per clip is shown as a share of the maximum backpack ammo. The float cast
+			// avoids integer division, which would give 0 for any value below the maximum.
+			ammoLevel.fillAmount = (float)weaponInfor.ammoInClip / GameConfig.Instance.maxWeaponBackpackAmmo;
 		}
 
 		if (fireRateLevel != null)
@@ -157,7 +157,7 @@ public class WeaponShopDetail : MonoBehaviour
         {
             // Level 1 maps to 0 and the maximum level to 1. For example, level 3 of 5 gives 2/4 =
             // 0.5. Level 1 is then raised to 0.1 so the bar is never fully empty.
-            weaponLevel.fillAmount = (float)(weaponInfor.level-1) / (float)(weaponInfor.maxLevel-1);
+            weaponLevel.fillAmount = (float)(weaponInfor.level-1) / (weaponInfor.maxLevel-1);
             if (weaponInfor.level == 1)
             {
                 weaponLevel.fillAmount = 0.1f;
