@@ -40,15 +40,15 @@ public class DailyBonusMenu : Dialog<DailyBonusMenu> {
 
         // The day wraps around the item count, so with 7 items day 9 gives index 2; items.Length
         // must be nonzero.
-        int y = dayX % items.Length;
+        int index = dayX % items.Length;
 
         // Every item up to and including the current index is shown as claimed, the rest
         // unclaimed.
         for (int i = 0; i < items.Length; i++) {
-            items[i].Checked(i <= y);
+            items[i].Checked(i <= index);
         }
 
-        DailyBonusItem item = items[y];
+        DailyBonusItem item = items[index];
         rewardedImage.sprite = item.icon.sprite;
         string s = string.Empty;
         // A reward with no ruby shows only the gold amount, one with no gold only the ruby amount,
