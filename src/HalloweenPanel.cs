@@ -36,8 +36,7 @@ public class HalloweenPanel : MonoBehaviour
         get
         {
             // Seconds since the last play, both sides from the same 2017-based clock.
-            var delta = TimeUtilities.GetTotalSeconds2017() - PlayerPrefsManager.GetLastHalloweenPlay();
-            return delta;
+            return TimeUtilities.GetTotalSeconds2017() - PlayerPrefsManager.GetLastHalloweenPlay();
         }
     }
 
@@ -95,10 +94,10 @@ public class HalloweenPanel : MonoBehaviour
                 // Clamped so the countdown never shows a negative time; e.g. 300s delay and 125s
                 // elapsed shows 02m:55s.
                 float time = Mathf.Max(0, halloweenModeDelayTime - this.TimeSinceLastPlaying);
-                var x = TimeSpan.FromSeconds(time);
+                var remaining = TimeSpan.FromSeconds(time);
                 // Hours are dropped, so delays of an hour or more show only the minutes and
                 // seconds part.
-                string timeStr = string.Format("{0:D2}m:{1:D2}s", x.Minutes, x.Seconds);
+                string timeStr = string.Format("{0:D2}m:{1:D2}s", remaining.Minutes, remaining.Seconds);
                 this.timeText.text = timeStr;
                 if (animator != null)
                 {
