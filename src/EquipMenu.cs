@@ -327,7 +327,7 @@ public class EquipMenu : Menu<EquipMenu>
         SceneLoader.Load(intent, true);
     }
 
-	void OnShopItemSelectedHandler(int position, BaseItemInfor weaponInfo)
+	void OnShopItemSelectedHandler(int position, BaseItemInfor itemInfo)
 	{
 		if (itemListPanel != null)
         {
@@ -335,7 +335,7 @@ public class EquipMenu : Menu<EquipMenu>
 		}
 		if (itemDetailPanel != null)
         {
-			itemDetailPanel.Show(position, weaponInfo);
+			itemDetailPanel.Show(position, itemInfo);
 		}
 	}
 

@@ -93,5 +93,5 @@ public class ListEquipWeaponController : MonoBehaviour
     }
 
     public delegate void OnClearEquipHandler();
-    public delegate void OnWeaponSelectedHandler(int position, BaseWeaponInfor sprite);
+    public delegate void OnWeaponSelectedHandler(int position, BaseWeaponInfor weaponInfor);
 }

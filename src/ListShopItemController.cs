@@ -9,7 +9,7 @@ public class ListShopItemController : MonoBehaviour
 	[SerializeField]
 	private AddComponent.ListItemBase _listItem = null;
 
-	public delegate void OnItemSelectedHandler(int position, BaseItemInfor sprite);
+	public delegate void OnItemSelectedHandler(int position, BaseItemInfor itemInfor);
 	public OnItemSelectedHandler onItemSelected;
 
 	public int selectedIndex = 0;

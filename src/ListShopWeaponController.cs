@@ -9,7 +9,7 @@ public class ListShopWeaponController : MonoBehaviour
 	[SerializeField]
 	private AddComponent.ListItemBase _listItem = null;
 
-	public delegate void OnWeaponSelectedHandler(int position, BaseWeaponInfor sprite);
+	public delegate void OnWeaponSelectedHandler(int position, BaseWeaponInfor weaponInfor);
 	public OnWeaponSelectedHandler onWeaponSelected;
 
 	public int selectedIndex = 0;

@@ -69,12 +69,12 @@ public class ShopMenu : SimpleMenu<ShopMenu> {
 		OnShopItemSelectedHandler(0, itemInforList[0]);
 	}
 
-	void OnShopItemSelectedHandler(int position, BaseItemInfor weaponInfo) {
+	void OnShopItemSelectedHandler(int position, BaseItemInfor itemInfo) {
 		if (itemListPanel != null) {
 			itemListPanel.selectedIndex = position;
 		}
 		if (itemDetailPanel != null) {
-			itemDetailPanel.Show(position, weaponInfo);
+			itemDetailPanel.Show(position, itemInfo);
 		}
 	}
 
