@@ -1,5 +1,4 @@
 using BeltaTec;
-using BeltaTec;
 using DG.Tweening;
 using System;
 using System.Collections;
