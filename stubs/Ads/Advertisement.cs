@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Advertisements.Advertisement (Unity Ads): no placement is ready unless a test calls SetReady; a shown ad reports the result the test set.
 using System.Collections.Generic;
+using UnityThreading;
 
 namespace UnityEngine.Advertisements
 {
@@ -47,7 +48,7 @@ namespace UnityEngine.Advertisements
             if (showOptions != null && showOptions.resultCallback != null)
             {
                 System.Action<ShowResult> callback = showOptions.resultCallback;
-                AdCallbackQueue.Enqueue(() => callback(result));
+                UnityThreadHelper.Dispatcher.Dispatch(() => callback(result));
             }
         }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityThreading;
 
 namespace GoogleMobileAds.Api
 {
@@ -53,7 +54,7 @@ namespace GoogleMobileAds.Api
             }
 
             loaded = false;
-            AdCallbackQueue.Enqueue(() =>
+            UnityThreadHelper.Dispatcher.Dispatch(() =>
             {
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
                 OnAdClosed?.Invoke(this, EventArgs.Empty);

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityThreading;
 
 namespace GoogleMobileAds.Api
 {
@@ -54,7 +55,7 @@ namespace GoogleMobileAds.Api
 
             loaded = false;
             bool rewarded = rewardOnShow;
-            AdCallbackQueue.Enqueue(() =>
+            UnityThreadHelper.Dispatcher.Dispatch(() =>
             {
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
                 OnAdStarted?.Invoke(this, EventArgs.Empty);

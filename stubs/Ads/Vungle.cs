@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityThreading;
 
 /// <summary>
 /// Test-facing call: <see cref="SimulateAdPlayable"/> answers for one placement: playable (raising
@@ -38,7 +39,7 @@ public static class Vungle
 
     public static void init(string appId, string[] placements)
     {
-        AdCallbackQueue.Enqueue(() => onInitializeEvent?.Invoke());
+        UnityThreadHelper.Dispatcher.Dispatch(() => onInitializeEvent?.Invoke());
     }
 
     public static bool isAdvertAvailable(string placementId)
@@ -60,7 +61,7 @@ public static class Vungle
         }
 
         playable.Remove(placementId);
-        AdCallbackQueue.Enqueue(() =>
+        UnityThreadHelper.Dispatcher.Dispatch(() =>
         {
             onAdStartedEvent?.Invoke(placementId);
             AdFinishedEventArgs args = new AdFinishedEventArgs();
